@@ -1,0 +1,9 @@
+/// <summary>
+/// Default is 0, the value an unset field holds.
+/// </summary>
+public enum CharType
+{
+    Default,
+    Special,
+    FlyBonus
+}
