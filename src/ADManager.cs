@@ -469,7 +469,7 @@ public class ADManager : SingletonMono<ADManager>
         CommonUtil.FlurryAndLog(true, "CoinsBeforeRewardVideo","coins", Singleton<GameDataManager>.getInstance().GetCoins().ToString());
 
         // Coins fly toward an object named "Canvas"; that lookup throws if no such object exists.
-        CoinRecorder.single.addcoin(Singleton<GameStrady>.getInstance().GetRewardVideoCoins(),GameObject.Find("Canvas").transform);
+        CoinRecorder.single.addcoin(Singleton<GameStrady>.getInstance().GetRewardVideoCoins(),GameObject.Find("Canvas").transform, 0f);
         
         {
             string time = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Model;
 using Model.Data;
-using com.daltara.wordscape;
 using valnoVex;
 using TORVONO;
 using wordScape.UI.dialog;

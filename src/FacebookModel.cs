@@ -122,7 +122,7 @@ public class FacebookModel : SingletonMono<FacebookModel>
 
 		var info = encrypt (jsonString);
 		
-		StartCoroutine (HttpGet ("http://203.0.113.10/cgi-bin/WordServer/cross.py?info=" + info, result => {
+		StartCoroutine (HttpGet (ServerSetting.Address + "/cgi-bin/WordServer/cross.py?info=" + info, result => {
 			if (operatorType == "update") {
 				return;
 			}

@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using TORVONO;
 using Model;
-using Tapjoy;
 using UnityEngine;
 using UnityEngine.UI;
 using valnoVex;

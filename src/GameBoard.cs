@@ -134,7 +134,7 @@ public class GameBoard : MonoBehaviour
             }
             en.Dispose();
 
-            if (mGameBoardMode == GameBoardMode.MODE_ITEM_OPENING)
+            if (mGameBoardMode == GameBoardMode.MODE_DEFAULT)
             {
                 if (PuzzleItemClickAction != null)
                 {
@@ -646,7 +646,7 @@ public class GameBoard : MonoBehaviour
 
 
         }
-        else if (mode == GameBoardMode.MODE_ITEM_OPENING)
+        else if (mode == GameBoardMode.MODE_DEFAULT)
         {
             selectingGridItem = null;
             foreach (var kv in _dictionary)

@@ -14,10 +14,9 @@ using wordScape.UI.dialog;
 using wordScape.UI.addtiveParticle;
 using valnoVex;
 using wordScape;
-using EventManager;
+using wordScape.UI;
 using UnityEngine.EventSystems;
 using TORVONO;
-using TORVONO.Common;
 
 public class GameController : MonoBehaviour
 {
@@ -156,7 +155,7 @@ public class GameController : MonoBehaviour
         switch (rewardData.rewardType)
         {
             case RewardData.RewardType.COIN:
-                CoinRecorder.single.addcoin(rewardData.count, spinReward.StartPosition);
+                CoinRecorder.single.addcoin(rewardData.count, spinReward.StartPosition, 0f);
                 break;
             case RewardData.RewardType.HINT:
                 DelayInvoke(0.3f, () => HandleHint(true));
@@ -660,7 +659,7 @@ public class GameController : MonoBehaviour
             int avg = Mathf.RoundToInt((float)_connectWordErrorCount / (float)_levelItem.PuzzleItems.Count);
             CommonUtil.FlurryAndLog(true, "TryMultiTimes", "times", avg.ToString());
 
-            if ((LanguageType)GameDataManager.Instance.languageType == LanguageType.EN && ShareClass.level <= 150)
+            if ((LanguageType)GameDataManager.Instance.languageType == LanguageType.US && ShareClass.level <= 150)
             {
                 CommonUtil.FlurryAndLog(true, "BonusWordFind", ShareClass.level.ToString(), _levelItem.finishedBonusWords.Count.ToString());
             }
@@ -727,7 +726,7 @@ public class GameController : MonoBehaviour
 
         title.text = LanguageService.Instance.GetStringByKey("Level", string.Empty) + " " + ShareClass.level;
         flurrDic[flurrkey] = ShareClass.level.ToString();
-        TORVONO.FlurryAnalytics.Instance.LogEventWithParameters(GameDataManager.Instance.languageType != Language.LanguageType.EN ?
+        TORVONO.FlurryAnalytics.Instance.LogEventWithParameters(GameDataManager.Instance.languageType != LanguageType.US ?
                 "wordscape_[Game]Play_" + GameDataManager.Instance.languageType.GetName() : "wordscape_[Game]Play",
             flurrDic);
 
@@ -1187,7 +1186,7 @@ public class GameController : MonoBehaviour
                 // The collected letter's flag is saved and the special level is advanced, so coins
                 // for it are not given again after a reload.
                 args.specialPuzzleItem.SpecialWordArray[args.index] = true;
-                CoinRecorder.single.addcoin(GameStrady.Instance.GetSpecialWordCoin(), args.LetterTransform);
+                CoinRecorder.single.addcoin(GameStrady.Instance.GetSpecialWordCoin(), args.LetterTransform, 0f);
                 GameDataManager.Instance.SetLastSpecailWordFound(args.specialPuzzleItem);
                 GameDataManager.Instance.SetLatestSpecialLevel(ShareClass.level);
                 break;
@@ -1202,7 +1201,7 @@ public class GameController : MonoBehaviour
                 {
                     StartCoroutine(CheckWordFlyBonus());
                 }
-                CoinRecorder.single.addcoin(GameStrady.Instance.GetFlyBonusCoin(), args.LetterTransform);
+                CoinRecorder.single.addcoin(GameStrady.Instance.GetFlyBonusCoin(), args.LetterTransform, 0f);
                 break;
         }
 
@@ -1325,13 +1324,13 @@ public class GameController : MonoBehaviour
 
     void success()
     {
-        if (ShareClass.level <= 150 && (LanguageType)GameDataManager.Instance.languageType == LanguageType.EN)
+        if (ShareClass.level <= 150 && (LanguageType)GameDataManager.Instance.languageType == LanguageType.US)
         {
             CommonUtil.FlurryAndLog(true, "UseHintTimesPerLevel", ShareClass.level.ToString(), GameDataManager.Instance.GetCurrentLevelUsedHintCount().ToString());
         }
         GameDataManager.Instance.ResetCurrentLevelUsedHintCount();
         TORVONO.FlurryAnalytics.Instance.LogEventWithParameters(
-            (GameDataManager.Instance.languageType != Language.LanguageType.EN ? 
+            (GameDataManager.Instance.languageType != LanguageType.US ? 
                 "wordscape[Game]Win_" + GameDataManager.Instance.languageType.GetName() : "wordscape[Game]Win"),flurrDic);
         GameDataManager.Instance.ClearLastPlayData(_levelItem.Language);
         // The latest level only advances when the player finishes the level they are newest on.

@@ -19,7 +19,7 @@ public class LevelResourcePath
             // language path.
             if (testUserType == 2 || newTestUserType == 2)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/test_bonus_words";
                 }
@@ -28,7 +28,7 @@ public class LevelResourcePath
             // language, uses the default name.
             if (testUserType == 3 || newTestUserType == 3)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/new_bonus_words";
                 }
@@ -52,14 +52,14 @@ public class LevelResourcePath
             LanguageType currentType = GameDataManager.getInstance().languageType;
             if (testUserType == 2 || newTestUserType == 2)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/test_special_words";
                 }
             }
             if (testUserType == 3 || newTestUserType == 3)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/new_special_words";
                 }
@@ -80,14 +80,14 @@ public class LevelResourcePath
             LanguageType currentType = GameDataManager.getInstance().languageType;
             if (testUserType == 2 || newTestUserType == 2)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/test_levels";
                 }
             }
             if (testUserType == 3 || newTestUserType == 3)
             {
-                if (currentType == LanguageType.EN)
+                if (currentType == LanguageType.US)
                 {
                     return "wordScape/levels/new_levels";
                 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Assets.SimpleAndroidNotifications;
 using Model;
-using Model.MyResourceManager;
 using Language;
 using valnoVex;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using Caches;
 using DG.Tweening;
 using Language;
 using Model;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zbSDK;
 using valnoVex;
 using Model;
 

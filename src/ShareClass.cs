@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using DeadMosquito.AndroidGoodies;
 using Model;
-using IndieStudio.CrazyFlick.Managers;
 using valnoVex;
 
 

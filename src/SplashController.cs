@@ -177,7 +177,7 @@ public class SplashController : MonoBehaviour
 
     IEnumerator UpdateApp()
     {
-        WWW w = new WWW("http://203.0.113.10/WordServer/cross_config.json");
+        WWW w = new WWW(ServerSetting.Address + "/WordServer/cross_config.json");
 
         yield return MonoBeahaviorUtil.DoHttpRequest(this, w, (success) =>
         {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UiEffect;
 using valnoVex;
 /// <summary>
 /// Home screen: shows score and rank, the daily reward, the shop and level select.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using BonusLegacy;
 using valnoVex;
 using Model;
 using System;

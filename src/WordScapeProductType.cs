@@ -2,7 +2,6 @@ using Model;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using valnoVex;
-using HTTPRequest = BestHTTP.HTTPRequest;
 
 /// <summary>
 /// Values follow declaration order, so inserting a member shifts every later value.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using valnoVex;
 using Model.Data;
-using Stores;
 
 namespace Model
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using wordScape.UI.dialog;
-using zbSDK;
 using valnoVex;
 
 namespace Model{

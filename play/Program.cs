@@ -1,0 +1,38 @@
+// The start: the host's part of the engine. It registers, for each scene name that the code
+// loads, the root components that scene holds, loads the splash and hands standard input to the
+// engine stand-in's command loop (ENGINE.md). Usage: Play [save folder] (default ./save).
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+    public const string FirstScene = "Splash";
+
+    public static void RegisterScenes()
+    {
+        Engine.RegisterScene(FirstScene, typeof(SplashController));
+        Engine.RegisterScene("SlectGame", typeof(ModeSeleceController), typeof(quitPanl));
+        foreach (var start in new[] { "ws_Start", "ws_Dynamic_Start" })
+            Engine.RegisterScene(start, typeof(EventSystem), typeof(StartController));
+        foreach (var pack in new[] { "ws_Pack", "ws_Dynamic_Pack" })
+            Engine.RegisterScene(pack, typeof(EventSystem), typeof(PackController));
+        foreach (var level in new[] { "ws_Level", "ws_Dynamic_Level" })
+            Engine.RegisterScene(level, typeof(EventSystem), typeof(LevelSelectController));
+        foreach (var game in new[] { "ws_Game", "ws_Dynamic_Game_Light", "ws_Dynamic_Game_Dark" })
+            Engine.RegisterScene(game, typeof(EventSystem), typeof(GameController));
+        Engine.RegisterScene("StartScene", typeof(GameData), typeof(PlaySound), typeof(AD), typeof(StartControl), typeof(ShezhiPanl), typeof(MoreGame));
+        Engine.RegisterScene("LevelPageScene", typeof(LevelPageControl));
+        Engine.RegisterScene("GuanScene", typeof(GuanControl));
+        Engine.RegisterScene("GameScene", typeof(EventSystem), typeof(ReadPuzzle), typeof(GameControl));
+    }
+
+    public static void Main(string[] args)
+    {
+        Engine.Reset(Path.GetFullPath(args.Length > 0 ? args[0] : "save"));
+        RegisterScenes();
+        Engine.LoadSceneNow(FirstScene);
+        Engine.RunCommands(Console.In, Console.Out);
+    }
+}
