@@ -12,16 +12,18 @@ public static class Program
 
     public static void RegisterScenes()
     {
-        Engine.RegisterScene(FirstScene, typeof(SplashController));
+        Engine.RegisterScene(FirstScene, typeof(SplashController), typeof(SoundManager));
         Engine.RegisterScene("SlectGame", typeof(ModeSeleceController), typeof(quitPanl));
         foreach (var start in new[] { "ws_Start", "ws_Dynamic_Start" })
-            Engine.RegisterScene(start, typeof(EventSystem), typeof(StartController));
+            Engine.RegisterScene(start, typeof(EventSystem), typeof(TreeGrowth), typeof(wordScape.UI.TreeImage), typeof(StartController), typeof(BillingDialog), typeof(LanguageDialog), typeof(WaitForAds));
         foreach (var pack in new[] { "ws_Pack", "ws_Dynamic_Pack" })
-            Engine.RegisterScene(pack, typeof(EventSystem), typeof(PackController));
+            Engine.RegisterScene(pack, typeof(EventSystem), typeof(PackController), typeof(WaitForAds));
         foreach (var level in new[] { "ws_Level", "ws_Dynamic_Level" })
-            Engine.RegisterScene(level, typeof(EventSystem), typeof(LevelSelectController));
+            Engine.RegisterScene(level, typeof(EventSystem), typeof(LevelSelectController), typeof(WaitForAds));
         foreach (var game in new[] { "ws_Game", "ws_Dynamic_Game_Light", "ws_Dynamic_Game_Dark" })
-            Engine.RegisterScene(game, typeof(EventSystem), typeof(GameController));
+            Engine.RegisterScene(game, typeof(EventSystem), typeof(SoundManager), typeof(GameController), typeof(tishi), typeof(lines), typeof(Special), typeof(CoinRecorder), typeof(WaitForAds));
+        Engine.RegisterPrefabs(typeof(GameController), nameof(GameController.hintLetterSpecialEffect));
+        Engine.RegisterHidden(typeof(GameController), nameof(GameController.zhepanl));
         Engine.RegisterScene("StartScene", typeof(GameData), typeof(PlaySound), typeof(AD), typeof(StartControl), typeof(ShezhiPanl), typeof(MoreGame));
         Engine.RegisterScene("LevelPageScene", typeof(LevelPageControl));
         Engine.RegisterScene("GuanScene", typeof(GuanControl));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -46,22 +47,42 @@ public abstract class GameTest : IDisposable
 
     protected static T Find<T>(int index = 0) where T : Component => (T)Engine.Nth(typeof(T), index);
 
+    /// <summary>
+    /// The game's and the stand-ins' static fields as a new process has them: defaults, then the
+    /// values that their initializers gave when the test assembly loaded (collections copied).
+    /// </summary>
     static void ResetStatics()
     {
-        var assemblies = new[] { typeof(Program).Assembly, typeof(SplashController).Assembly, typeof(Engine).Assembly };
-        var types = assemblies.SelectMany(a => a.GetTypes())
-            .Where(t => !t.IsGenericTypeDefinition && !t.IsDefined(typeof(CompilerGeneratedAttribute)) && !t.Name.Contains('<'))
-            .SelectMany(t => Bases(t)).Distinct()
-            .Where(t => t.Namespace == null || !(t.Namespace.StartsWith("UnityEngine") || t.Namespace.StartsWith("DG.")) );
-        foreach (var t in types)
-        {
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var f in statics)
+            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        foreach (var (f, v) in initial) f.SetValue(null, Copy(v));
     }
 
-    static System.Collections.Generic.IEnumerable<Type> Bases(Type t)
+    static readonly List<FieldInfo> statics = new[] { typeof(Program).Assembly, typeof(SplashController).Assembly, typeof(Engine).Assembly }
+        .SelectMany(a => a.GetTypes())
+        .Where(t => !t.IsGenericTypeDefinition && !t.IsDefined(typeof(CompilerGeneratedAttribute)) && !t.Name.Contains('<'))
+        .SelectMany(Bases).Distinct()
+        .Where(t => t.Namespace == null || !(t.Namespace.StartsWith("UnityEngine") || t.Namespace.StartsWith("DG.")))
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+
+    static readonly List<(FieldInfo field, object value)> initial = statics
+        .Select(f => (f, v: f.GetValue(null)))
+        .Where(x => x.v != null && !(x.v is UnityEngine.Object) && !(x.v.GetType().IsValueType && x.v.Equals(Activator.CreateInstance(x.v.GetType()))))
+        .Select(x => (x.f, Copy(x.v))).ToList();
+
+    static object Copy(object v)
+    {
+        if (v is Array a) return a.Clone();
+        var t = v.GetType();
+        if (!t.IsGenericType) return v;
+        var def = t.GetGenericTypeDefinition();
+        var source = def == typeof(Dictionary<,>) ? typeof(IDictionary<,>).MakeGenericType(t.GetGenericArguments())
+            : def == typeof(List<>) || def == typeof(HashSet<>) ? typeof(IEnumerable<>).MakeGenericType(t.GetGenericArguments()) : null;
+        return source == null ? v : t.GetConstructor(new[] { source }).Invoke(new[] { v });
+    }
+
+    static IEnumerable<Type> Bases(Type t)
     {
         for (; t != null && t != typeof(object); t = t.BaseType)
             if (!t.ContainsGenericParameters) yield return t;

@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             foreach (var g in AllObjects().ToArray()) g.destroyed = true;
             foreach (var c in all) c.destroyed = true;
-            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); pendingStart.Clear(); routines.Clear();
+            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); prefabFields.Clear(); hiddenFields.Clear(); pendingStart.Clear(); routines.Clear();
             timers.Clear(); doomed.Clear(); deferred.Clear(); Errors.Clear();
             building = false; pendingScene = null; ActiveScene = ""; QuitRequested = false;
             TweenReset?.Invoke();
@@ -57,6 +57,24 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, params Type[] rootComponents) => scenes[name] = rootComponents;
+
+        static readonly HashSet<(Type, string)> prefabFields = new HashSet<(Type, string)>();
+
+        /// <summary>Scene data: these fields of the component type hold a prefab (an asset outside the
+        /// scene, with no lifecycle until cloned), so their blank is an asset, not a scene child.</summary>
+        public static void RegisterPrefabs(Type component, params string[] fields)
+        {
+            foreach (var f in fields) prefabFields.Add((component, f));
+        }
+
+        static readonly HashSet<(Type, string)> hiddenFields = new HashSet<(Type, string)>();
+
+        /// <summary>Scene data: the objects that these fields of the component type refer to are saved
+        /// inactive in the scene (a dialog's background, a panel that code shows later).</summary>
+        public static void RegisterHidden(Type component, params string[] fields)
+        {
+            foreach (var f in fields) hiddenFields.Add((component, f));
+        }
 
         public static void LoadSceneNow(string name)
         {
@@ -358,6 +376,21 @@ namespace UnityEngine
             return go;
         }
 
+        static Transform FieldChild(GameObject owner, string name)
+        {
+            var t = BlankChild(owner, name).transform;
+            t.fieldBlank = true;
+            return t;
+        }
+
+        static Object BlankAsset(Type type, string name)
+        {
+            var go = new GameObject(name, true, true);
+            if (type == typeof(GameObject)) return go;
+            if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? go.AddComponent(type) : null;
+        }
+
         static Component CreateRoot(Type type) => new GameObject(type.Name, true, false).AddComponent(type);
 
         internal static Component BlankPart(GameObject go, Type type)
@@ -382,9 +415,15 @@ namespace UnityEngine
             foreach (var f in ScriptFields(comp.GetType()))
             {
                 var value = f.GetValue(comp);
-                if (value is Object o ? Object.Alive(o) : value != null) continue;
-                var blank = Blank(f.FieldType, f.Name, comp.gameObject, 0);
+                // An array that only the field initializer made (no element set) is what the scene's
+                // serialized array replaces in Unity, so it gets blank elements too.
+                bool unset = value is Object[] arr && arr.Length > 0 && arr.All(e => !Object.Alive(e));
+                if (value is Object o ? Object.Alive(o) : value != null && !unset) continue;
+                var blank = prefabFields.Contains((f.DeclaringType, f.Name)) ? BlankAsset(f.FieldType, f.Name)
+                    : Blank(f.FieldType, f.Name, comp.gameObject, 0);
                 if (blank != null) f.SetValue(comp, blank);
+                if (hiddenFields.Contains((f.DeclaringType, f.Name)))
+                    (blank as GameObject ?? (blank as Component)?.gameObject)?.SetActive(false);
             }
         }
 
@@ -401,7 +440,14 @@ namespace UnityEngine
                     array.SetValue(BlankObject(element, name + i, owner, true), i);
                 return array;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                var element = type.GetGenericArguments()[0];
+                if (typeof(Object).IsAssignableFrom(element))
+                    for (int i = 0; i < BlankArrayLength; i++) list.Add(BlankObject(element, name + i, owner, true));
+                return list;
+            }
             if (typeof(Object).IsAssignableFrom(type)) return BlankObject(type, name, owner, false);
             if (type.IsClass && !type.IsAbstract && depth < 3 && type.IsDefined(typeof(SerializableAttribute), false)
                 && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
@@ -418,12 +464,12 @@ namespace UnityEngine
         static Object BlankObject(Type type, string name, GameObject owner, bool distinct)
         {
             if (type.IsAbstract || type.IsInterface) return null;
-            if (type == typeof(GameObject)) return BlankChild(owner, name);
-            if (typeof(Transform).IsAssignableFrom(type)) return BlankChild(owner, name).transform;
+            if (type == typeof(GameObject)) return FieldChild(owner, name).gameObject;
+            if (typeof(Transform).IsAssignableFrom(type)) return FieldChild(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.Assembly == engineAssembly || distinct)
-                    return BlankChild(owner, name).AddComponent(type);
+                    return FieldChild(owner, name).gameObject.AddComponent(type);
                 if (owner.asset) return null;
                 return FindAll(type, true).FirstOrDefault() ?? CreateRoot(type);
             }

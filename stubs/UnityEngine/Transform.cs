@@ -9,6 +9,10 @@ namespace UnityEngine
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
+        /// <summary>A blank made for a script's field: it stands for a scene or prefab object whose
+        /// place is unknown, so iterating its parent's children (which code does to clear a
+        /// container) does not meet it.</summary>
+        internal bool fieldBlank;
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
@@ -132,7 +136,7 @@ namespace UnityEngine
             return false;
         }
 
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
+        public IEnumerator GetEnumerator() => children.FindAll(c => !c.fieldBlank).GetEnumerator();
 
         internal IEnumerable<GameObject> Walk()
         {
