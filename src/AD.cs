@@ -8,6 +8,7 @@ public class AD : MonoBehaviour
 {
 	public static AD ad;
 
+	[NonSerialized]
 	public GameControl gam;
 
 	public bool loadflag;
@@ -160,10 +161,11 @@ public class AD : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Must mirror the subscription in Start, which used the same "hsales" == 0 test.
+	/// Must mirror the subscriptions in Start; the Chartboost one used the same "hsales" == 0 test.
 	/// </summary>
 	private void OnDestroy()
 	{
+		Admob.Instance().interstitialEventHandler = (Admob.AdmobEventHandler)Delegate.Remove(Admob.Instance().interstitialEventHandler, new Admob.AdmobEventHandler(this.onInterstitialEvent));
 		bool flag = PlayerPrefs.GetInt("hsales") == 0;
 		if (flag)
 		{

@@ -275,6 +275,8 @@ public class ADManager : SingletonMono<ADManager>
 
     private void HandleChartboostRewardVideoRewarded(CBLocation location, int reward)
     {
+        // Word-find's AD shows its videos at Default; only this manager's HomeScreen ones are its own.
+        if (location != CBLocation.HomeScreen) return;
         CommonUtil.FlurryAndLog(true, "RewardVideoDone", "src", rewardedVideoSrc);
         if (ForceRewardAction == null)
         {

@@ -12,19 +12,14 @@ public static class RtUtil
     private const string SUPPORT_EMAIL = "support@mail.example";
 
     /// <summary>
-    /// After every this many levels cleared for the first time, popupDialog asks for a rating.
-    /// </summary>
-    private const int POPUP_EVERY_LEVELS = 10;
-
-    /// <summary>
     /// The guan just cleared for the first time (GameControl sets it); -1 when none is waiting.
     /// </summary>
     public static int level = -1;
 
     /// <summary>
-    /// Called when a finished level's panels are done. Shows the prompt for a normal player when
-    /// the level just cleared for the first time is a 10th one (10, 20, ... in its tier) and the
-    /// game is not rated yet; a replayed level (no new clear) never shows it.
+    /// Called when a finished level's panels are done. Shows the prompt for a normal player after
+    /// a level cleared for the first time while the game is not rated yet; a replayed level (no
+    /// new clear) never shows it.
     /// </summary>
     public static void popupDialog()
     {
@@ -34,10 +29,7 @@ public static class RtUtil
         {
             return;
         }
-        if ((cleared + 1) % POPUP_EVERY_LEVELS == 0)
-        {
-            showRtDialog(true);
-        }
+        showRtDialog(true);
     }
 
     /// <summary>

@@ -110,7 +110,7 @@ public class BootTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    static Process StartServer(string dir)
+    internal static Process StartServer(string dir)
     {
         var root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "stubs/Server/Server.csproj"))) root = Path.GetDirectoryName(root.TrimEnd('/'));

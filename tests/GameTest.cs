@@ -56,7 +56,23 @@ public abstract class GameTest : IDisposable
         foreach (var f in statics)
             if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         foreach (var (f, v) in initial) f.SetValue(null, Copy(v));
+        foreach (var (live, first) in readOnlyCollections)
+        {
+            if (live is System.Collections.IList list) { list.Clear(); foreach (var item in (System.Collections.IList)first) list.Add(item); }
+            else if (live is System.Collections.IDictionary map) { map.Clear(); foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)first) map.Add(e.Key, e.Value); }
+        }
     }
+
+    /// <summary>Static readonly lists and dictionaries, with their first contents.</summary>
+    static readonly List<(object live, object first)> readOnlyCollections = new[] { typeof(Program).Assembly, typeof(SplashController).Assembly, typeof(Engine).Assembly }
+        .SelectMany(a => a.GetTypes())
+        .Where(t => !t.IsGenericTypeDefinition && !t.IsDefined(typeof(CompilerGeneratedAttribute)) && !t.Name.Contains('<'))
+        .SelectMany(Bases).Distinct()
+        .Where(t => t.Namespace == null || !(t.Namespace.StartsWith("UnityEngine") || t.Namespace.StartsWith("DG.")))
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => f.IsInitOnly).Select(f => f.GetValue(null))
+        .Where(v => (v is System.Collections.IList && !(v is Array)) || v is System.Collections.IDictionary)
+        .Select(v => (v, Copy(v))).ToList();
 
     static readonly List<FieldInfo> statics = new[] { typeof(Program).Assembly, typeof(SplashController).Assembly, typeof(Engine).Assembly }
         .SelectMany(a => a.GetTypes())

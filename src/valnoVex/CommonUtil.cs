@@ -18,7 +18,6 @@ namespace valnoVex
         /// Stand-in values for what only the phone can tell (see GetPackageName, GetVersionCode,
         /// GetISOCountryCode).
         /// </summary>
-        private const string PACKAGE_NAME = "com.example.wordpuzzle";
         private const int VERSION_CODE = 1;
         private const string COUNTRY_CODE = "us";
 
@@ -70,11 +69,11 @@ namespace valnoVex
         }
 
         /// <summary>
-        /// The app's package name. Stand-in: a fixed name, since there is no installed package.
+        /// The app's package name (the engine's Application.identifier).
         /// </summary>
         public static string GetPackageName()
         {
-            return PACKAGE_NAME;
+            return Application.identifier;
         }
 
         /// <summary>

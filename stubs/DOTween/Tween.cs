@@ -44,7 +44,17 @@ namespace DG.Tweening
             return (loop, pos);
         }
 
-        internal void Start() { started = delayDone = true; Setup(); }
+        internal void Start()
+        {
+            started = delayDone = true;
+            try { Setup(); }
+            catch (Exception ex)
+            {
+                // Safe mode: a tween whose start value cannot be read (a missing target) is killed, with a warning.
+                Debug.LogWarning("DOTween: a tween was killed because reading its start value failed: " + ex.Message);
+                if (parent == null) Kill(false); else Die();
+            }
+        }
         internal virtual void Setup() { }
         // Renders the tween at elapsed time e (loops included); false if it died doing so.
         internal abstract bool Goto(double e, bool callbacks);
@@ -61,6 +71,7 @@ namespace DG.Tweening
             }
             if (TargetDead) { Kill(false); return; }
             if (!started) Start();
+            if (!active) return;
             elapsed = Math.Min(elapsed + dt, FullDuration);
             if (elapsed >= FullDuration - Eps) elapsed = FullDuration;
             if (!Goto(elapsed, true) || !active) return;

@@ -17,7 +17,7 @@ namespace StandIns
         /// <summary>Changes when the engine has been reset or quit since the previous call.</summary>
         public static int Run
         {
-            get { Ensure(); return run; }
+            get { Ensure(); return driver.GetInstanceID(); }
         }
 
         /// <summary>Runs the answer in the next frame's Update, on the main loop, after those asked before it;

@@ -86,6 +86,11 @@ namespace UnityEngine
         {
             var bits = spec.Split('#');
             int index = bits.Length > 1 ? int.Parse(bits[1]) : 0;
+            // "Type!": hidden objects count too, as a scene button wired to a hidden dialog reaches it.
+            if (bits[0].EndsWith("!")) return FindAll(FindType(bits[0].TrimEnd('!')), true).Cast<Component>().Skip(index).FirstOrDefault() ?? throw new ArgumentException("no " + spec);
+            // A name that no component type has names a scene object (e.g. a dialog's dismissObject).
+            try { FindType(bits[0]); }
+            catch (ArgumentException) { return AllObjects().Where(g => g.name == bits[0] && g.activeInHierarchy).Skip(index).FirstOrDefault()?.transform ?? throw new ArgumentException("no component type or active object " + spec); }
             return Nth(FindType(bits[0]), index) ?? throw new ArgumentException("no active " + spec);
         }
 
@@ -157,6 +162,10 @@ namespace UnityEngine
             if (pressed == null) return;
             foreach (var b in pressed.components.OfType<MonoBehaviour>().ToArray())
                 if (b.isActiveAndEnabled) Message(b, "OnMouseUp");
+            // As Unity's event system: the pointer let go on the object it pressed clicks that object.
+            if (Input.PointerObject == pressed)
+                foreach (var h in pressed.components.OfType<EventSystems.IPointerClickHandler>().ToArray())
+                    if (((Behaviour)h).isActiveAndEnabled) h.OnPointerClick(new EventSystems.PointerEventData(EventSystems.EventSystem.current));
             pressed = null;
         }
     }

@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             foreach (var g in AllObjects().ToArray()) g.destroyed = true;
             foreach (var c in all) c.destroyed = true;
-            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); prefabFields.Clear(); hiddenFields.Clear(); pendingStart.Clear(); routines.Clear();
+            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); prefabFields.Clear(); hiddenFields.Clear(); partFields.Clear(); linkFields.Clear(); pendingStart.Clear(); routines.Clear();
             timers.Clear(); doomed.Clear(); deferred.Clear(); Errors.Clear();
             building = false; pendingScene = null; ActiveScene = ""; QuitRequested = false;
             TweenReset?.Invoke();
@@ -74,6 +74,24 @@ namespace UnityEngine
         public static void RegisterHidden(Type component, params string[] fields)
         {
             foreach (var f in fields) hiddenFields.Add((component, f));
+        }
+
+        static readonly Dictionary<(Type, string), Type> linkFields = new Dictionary<(Type, string), Type>();
+
+        /// <summary>Scene data: these GameObject or Transform fields of the component type refer to the
+        /// scene's one object carrying the target component (found, or created once).</summary>
+        public static void RegisterLinks(Type component, Type target, params string[] fields)
+        {
+            foreach (var f in fields) linkFields[(component, f)] = target;
+        }
+
+        static readonly HashSet<(Type, string)> partFields = new HashSet<(Type, string)>();
+
+        /// <summary>Scene data: these project-type fields of the component type refer to a part of its
+        /// own prefab (a child object), not to the scene's one object of that type.</summary>
+        public static void RegisterParts(Type component, params string[] fields)
+        {
+            foreach (var f in fields) partFields.Add((component, f));
         }
 
         public static void LoadSceneNow(string name)
@@ -391,6 +409,12 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? go.AddComponent(type) : null;
         }
 
+        static Object Linked(Type target, Type fieldType)
+        {
+            var c = (Component)(FindAll(target, true).FirstOrDefault() ?? CreateRoot(target));
+            return fieldType == typeof(GameObject) ? c.gameObject : (Object)c.transform;
+        }
+
         static Component CreateRoot(Type type) => new GameObject(type.Name, true, false).AddComponent(type);
 
         internal static Component BlankPart(GameObject go, Type type)
@@ -420,6 +444,8 @@ namespace UnityEngine
                 bool unset = value is Object[] arr && arr.Length > 0 && arr.All(e => !Object.Alive(e));
                 if (value is Object o ? Object.Alive(o) : value != null && !unset) continue;
                 var blank = prefabFields.Contains((f.DeclaringType, f.Name)) ? BlankAsset(f.FieldType, f.Name)
+                    : partFields.Contains((f.DeclaringType, f.Name)) ? BlankObject(f.FieldType, f.Name, comp.gameObject, true)
+                    : linkFields.TryGetValue((f.DeclaringType, f.Name), out var target) ? Linked(target, f.FieldType)
                     : Blank(f.FieldType, f.Name, comp.gameObject, 0);
                 if (blank != null) f.SetValue(comp, blank);
                 if (hiddenFields.Contains((f.DeclaringType, f.Name)))

@@ -140,9 +140,14 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
-            tr.Walk().Where(g => includeInactive || g.activeInHierarchy || asset)
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var found = tr.Walk().Where(g => includeInactive || g.activeInHierarchy || asset)
               .SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
+            // A placeholder with none holds, as an array field does, a fixed number of blank parts.
+            if (found.Length > 0 || !placeholder || destroyed || typeof(T).IsAbstract || !typeof(Component).IsAssignableFrom(typeof(T))) return found;
+            return Enumerable.Range(0, Engine.BlankArrayLength).Select(i => (T)(object)Engine.BlankPart(Engine.BlankChild(this, typeof(T).Name + i), typeof(T))).ToArray();
+        }
 
         public T GetComponentInParent<T>()
         {

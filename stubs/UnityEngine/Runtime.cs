@@ -100,6 +100,7 @@ namespace UnityEngine
     {
         public static string persistentDataPath { get; internal set; } = "save";
         public static string version => "1.0";
+        public static string identifier => "com.example.wordpuzzle";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
         /// <summary>The device language: German when the host's culture is German, else English.</summary>
@@ -243,13 +244,14 @@ namespace UnityEngine
             Device.Log("new " + className + "(" + string.Join(", ", args) + ")");
         }
 
+        // As in Unity, a lone null argument comes as a null array and passes one null.
         public void Call(string method, params object[] args) =>
-            Device.Log(className + "." + method + "(" + string.Join(", ", args) + ")");
+            Device.Log(className + "." + method + "(" + string.Join(", ", args ?? new object[1]) + ")");
 
         public T Call<T>(string method, params object[] args)
         {
             Call(method, args);
-            return default;
+            return StandIns.AndroidSide.Answer(className, method, args ?? new object[1]) is T answer ? answer : default;
         }
 
         public T Get<T>(string field) => default;

@@ -74,8 +74,10 @@ namespace UnityEngine.EventSystems
     {
         public virtual void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
+            // The object pointed at with no graphic at all is a scene object whose art the stand-in lacks: it is hit.
             for (var t = Input.PointerObject?.transform; t != null; t = t.parent)
-                if (t.gameObject.activeInHierarchy && t.GetComponents<UI.Graphic>().Any(g => g.enabled && g.raycastTarget))
+                if (t.gameObject.activeInHierarchy && (t.GetComponents<UI.Graphic>().Any(g => g.enabled && g.raycastTarget)
+                    || t.gameObject == Input.PointerObject && t.GetComponents<UI.Graphic>().Length == 0))
                     resultAppendList.Add(new RaycastResult { gameObject = t.gameObject });
         }
     }
@@ -147,10 +149,11 @@ namespace UnityEngine.UI
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
     public class Mask : UIBehaviour
