@@ -127,7 +127,10 @@ public class WordCrossHintTests : GameTest
     public void J16_DictionaryListsFoundWordsAndABoughtDefinitionStaysBought()
     {
         Play(1);
+        var button = Find<GameController>().DictionaryBtn.gameObject;
+        Assert.False(button.activeSelf);
         Spell(T, E, A);
+        Assert.True(button.activeSelf);
         Assert.Contains("WordDictionaryItem(Clone): TEA", Run("call GameController.OnDictionaryBtnClick", "frames 60", "show"));
         var offer = Run("press WordDictionaryItem(Clone)", "release", "frames 30", "show");
         Assert.Contains("PurchaseDialog(Clone)/Title: TEA", offer);

@@ -1,12 +1,17 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
+using Assets.SimpleAndroidNotifications;
+using Facebook.Unity;
 using Model;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23-J26: the word-cross settings menu (PauseAnds) and what it opens (help, language, theme), and
-/// the rating prompt, from the start on the shipped US and DE levels.
+/// J23-J28, J31, J32 from the start: the word-cross settings menu (PauseAnds) and what it opens
+/// (help, language, theme, sign-in and sync against the server stand-in), the rating prompt, ask a
+/// friend, the update prompt and the reminders, on the shipped US and DE levels.
 /// </summary>
 public class WordCrossSettingsTests : GameTest
 {
@@ -15,13 +20,13 @@ public class WordCrossSettingsTests : GameTest
     public WordCrossSettingsTests()
     {
         ServerSetting.Address = NoServer;
-        Boot();
-        Run("frames 120");
     }
+
+    void Start() { Boot(); Run("frames 120"); }
 
     void Relaunch() { Restart(); ServerSetting.Address = NoServer; }
 
-    void PlayLevel1() => Run("call StartController.play", "frames 120", "call GameHelper#1.skip", "frames 30");
+    void PlayLevel1() { Start(); Run("call StartController.play", "frames 120", "call GameHelper#1.skip", "frames 30"); }
 
     void ChooseLanguage(string language) => Run("call PauseAnds.Opentn", "frames 30", "call PauseAnds.LanguageBtnClick", "frames 30",
         "call LanguageDialog.OnItemClick " + language, "call LanguageDialog.Dismiss", "frames 60");
@@ -72,12 +77,15 @@ public class WordCrossSettingsTests : GameTest
         PlayLevel1();
         Run("press LetterBtn#0", "enter LetterBtn#1", "enter LetterBtn#2", "release", "frames 120");  // ETA, a bonus word
         ChooseLanguage("DE");
-        var de = Run("press LetterBtn#0", "enter LetterBtn#1", "release", "show");
         Assert.Equal("TRO", string.Concat(Enumerable.Range(0, 3).Select(i => Find<LetterBtn>(i).tvalue)));
-        Assert.Contains("tishi/Text: Falsche Wortlänge", de);
+        Run("press LetterBtn#0", "enter LetterBtn#2", "enter LetterBtn#1", "release", "frames 120",   // TOR
+            "call GameController.OnDictionaryBtnClick", "frames 30", "press WordDictionaryItem(Clone)", "release", "frames 30",
+            "call PurchaseDialog.OkBtnClick", "frames 60");
+        var de = Run("show");
+        Assert.Contains("Text1: Große Tür in einer Mauer oder einem Zaun.", de);
         Assert.DoesNotContain("BonusWordText: ETA", de);
-        Object.Instantiate(Find<GameController>().wordDefinationDialogPrefab).Show("TOR", "TOR");
-        Assert.Contains("Große Tür in einer Mauer oder einem Zaun.", Run("show"));
+        Run("call WordDefinationDialog.Close", "call WordDictionaryDialog.Close", "frames 30");
+        Assert.Contains("tishi/Text: Falsche Wortlänge", Run("press LetterBtn#0", "enter LetterBtn#1", "release", "show"));
 
         ChooseLanguage("US");
         var us = Run("show");
@@ -105,6 +113,7 @@ public class WordCrossSettingsTests : GameTest
     [Fact]
     public void J26_LikeAppDialogAsksAtTheConfigsLevelsAndRatingPaysItsBonusOnce()
     {
+        Start();
         Run("call StartController.OnLevelTestButtonClick 4", "call StartController.play", "frames 120");   // level 5: first_show_level
         var like = Find<LikeAppDialog>();
         Assert.True(like.IsShowing);
@@ -122,5 +131,92 @@ public class WordCrossSettingsTests : GameTest
 
         Run("call PauseAnds.ClickHome", "frames 60", "call StartController.OnLevelTestButtonClick 1", "call StartController.play", "frames 120");
         Assert.False(Find<LikeAppDialog>().IsShowing);                // level 8 asks no more once rated
+    }
+
+    [Fact]
+    public void J27_FirstLoginPaysSyncStoresTheProgressAndANewPhoneGetsItBack()
+    {
+        var dir = Path.Combine(SaveFolder, "server");
+        var server = BootTests.StartServer(dir);
+        var address = ServerSetting.Address;
+        try
+        {
+            Start();
+            GameDataManager.getInstance().SetLatestLevel(3);
+            Run("call PauseAnds.Opentn", "frames 30", "call PauseAnds.OnFacebookBtnClick", "frames 60");
+            Assert.Equal(FB.LocalUserId, GameDataManager.getInstance().GetLoginId());
+            Assert.Equal(600, CoinRecorder.coin);                     // 500 + the config's 100
+            Engine.Pause(true);
+            Run("frames 30");
+            var stored = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "users.json")))[FB.LocalUserId];
+            Assert.Equal(3, (int)stored["level_us"]);
+            Assert.Equal(600, (int)stored["coins"]);
+
+            Run("call PauseAnds.OnFacebookBtnClick", "frames 30", "call SelectDialog.OnButtonClick true", "frames 30");
+            Assert.False(FacebookModel.Instance.IsLogin);
+
+            PlayerPrefs.DeleteAll();                                   // another phone
+            Restart();
+            ServerSetting.Address = address;
+            Run("frames 120");
+            Run("call ModeSeleceController.OnWordScapeClick", "frames 60");
+            Assert.Equal(1, GameDataManager.getInstance().GetLatestLevel());
+            Run("call FBButton.OnFacebookBtnClick", "frames 60");
+            Assert.Equal(3, GameDataManager.getInstance().GetLatestLevel());
+            Assert.Equal(700, CoinRecorder.coin);                     // the stored 600 + its first login
+        }
+        finally { server.Kill(true); server.WaitForExit(); }
+    }
+
+    [Fact]
+    public void J28_AskAFriendBuildsThePuzzlePictureAndSharesIt()
+    {
+        PlayLevel1();
+        Run("press LetterBtn#1", "enter LetterBtn#0", "enter LetterBtn#2", "release", "frames 120");  // TEA, across at the top
+        Run("call PauseAnds.Opentn", "frames 30", "call GameController.OnAskFriendBtnClcik", "frames 2");
+        const string builder = "com.zb.askfriendimage.AskFriendImageBuilder";
+        Assert.Contains("new " + builder + "(1, UnityEngine.AndroidJavaObject, 3, 3, 3)", Device.Lines);
+        foreach (var call in new[] { "setTableItem(0, 0, T)", "setTableItem(2, 0, A)", "setTableItemSpecial(1, 1)", "setTableItemNotFound(2, 2)", "setKeyChar(2, A)" })
+            Assert.Contains(builder + "." + call, Device.Lines);
+        var picture = Path.Combine(SaveFolder, "share_temp.jpg");
+        Assert.Equal("share image " + picture + " subject \"Help me out on WordConnect!\" text \"AskFriendContent\"", Device.Lines.Last());
+        Assert.True(File.Exists(picture));
+        Assert.Equal(Vector3.zero, Find<PauseAnds>().transform.localScale);
+    }
+
+    [Fact]
+    public void J31_AConfigAskingForAnUpdateOpensUpdateDialogWhoseButtonsAct()
+    {
+        var config = JsonNode.Parse(File.ReadAllText(Path.Combine(Engine.ResourcesRoot, "wordScape/Config/cross_config.json")));
+        config["update"]["type"] = 1;
+        config["update"]["current_version"] = 2;                       // one ahead: a suggested update
+        File.WriteAllText(Path.Combine(SaveFolder, "cross_config"), config.ToJsonString());
+        Start();
+        var shown = Run("show");
+        Assert.Contains("Canvas/UpdateDialog(Clone)/TitleText: New version", shown);
+        Assert.Contains("Canvas/UpdateDialog(Clone)/MsgText: A new version is available.\\nUpdate now?", shown);
+        Assert.DoesNotContain("MultiplyWheel", shown);                  // the home waits for the answer
+
+        Run("call UpdateDialog.OnButtonClick true", "frames 30");
+        Assert.Equal("OpenURL market://details?id=com.example.wordpuzzle", Device.Lines.Last());
+        var home = Run("call UpdateDialog.OnButtonClick false", "frames 60", "show");
+        Assert.DoesNotContain("UpdateDialog", home);
+        Assert.Contains("MultiplyWheel", home);                         // then the daily reward
+    }
+
+    [Fact]
+    public void J32_PauseSchedulesTheRemindersAndTheNextStartCancelsThem()
+    {
+        Start();
+        NotificationManager.Scheduled.Clear();
+        Engine.Pause(true);
+        var reminders = NotificationManager.Scheduled.Cast<NotificationParams>().ToList();
+        Assert.Equal(new[] { 1, 2 }, reminders.Select(n => n.Id));
+        Assert.Equal(new[] { TimeSpan.FromHours(48), TimeSpan.FromHours(72) }, reminders.Select(n => n.Delay));
+        Assert.Contains("com.zb.notificationview.FloatNotificationManager.send(2, 2, notification_puzzle_try, play, 259200000)", Device.Lines);
+
+        Relaunch();
+        Run("frames 2");
+        Assert.Contains("com.zb.notificationview.FloatNotificationManager.cancelAllSystemNotification()", Device.Lines);
     }
 }
