@@ -23,7 +23,7 @@ public static class Program
         foreach (var game in new[] { "ws_Game", "ws_Dynamic_Game_Light", "ws_Dynamic_Game_Dark" })
             Engine.RegisterScene(game, typeof(EventSystem), typeof(SoundManager), typeof(GameController), typeof(tishi), typeof(lines), typeof(Special), typeof(CoinRecorder), typeof(BillingDialog), typeof(UnityInAppsIntegration), typeof(LanguageDialog), typeof(ThemeSelectDialog), typeof(LikeAppDialog), typeof(WaitForAds));
         Engine.RegisterPrefabs(typeof(GameController), nameof(GameController.hintLetterSpecialEffect));
-        Engine.RegisterHidden(typeof(GameController), nameof(GameController.zhepanl));
+        Engine.RegisterHidden(typeof(GameController), nameof(GameController.zhepanl), nameof(GameController.levelCompletedDialog));
         Engine.RegisterPrefabs(typeof(StartController), nameof(StartController.saleDialogPrefab));
         Engine.RegisterPrefabs(typeof(Special), nameof(Special.saleDialogPrefab));
         Engine.RegisterParts(typeof(MultiplyWheel), nameof(MultiplyWheel.wheelRewardLayout));
@@ -32,9 +32,9 @@ public static class Program
         Engine.RegisterLinks(typeof(HintSelectDialog), typeof(GameController), nameof(HintSelectDialog.gameBoardParent));
         Engine.RegisterLinks(typeof(HintTutorial), typeof(GameHintBtn), nameof(HintTutorial.Hint));
         Engine.RegisterScene("StartScene", typeof(GameData), typeof(PlaySound), typeof(AD), typeof(UnityInAppsIntegration), typeof(WaitForAds), typeof(StartControl), typeof(Dailyreward), typeof(SpecialPanl), typeof(jinbi), typeof(ShezhiPanl), typeof(MoreGame));
-        Engine.RegisterScene("LevelPageScene", typeof(AD), typeof(LevelPageControl), typeof(SpecialPanl), typeof(jinbi));
-        Engine.RegisterScene("GuanScene", typeof(AD), typeof(GuanControl), typeof(SpecialPanl), typeof(jinbi));
-        Engine.RegisterScene("GameScene", typeof(EventSystem), typeof(ReadPuzzle), typeof(AD), typeof(GameControl), typeof(SpecialPanl), typeof(jinbi));
+        Engine.RegisterScene("LevelPageScene", typeof(AD), typeof(UnityInAppsIntegration), typeof(LevelPageControl), typeof(SpecialPanl), typeof(jinbi));
+        Engine.RegisterScene("GuanScene", typeof(AD), typeof(UnityInAppsIntegration), typeof(GuanControl), typeof(SpecialPanl), typeof(jinbi));
+        Engine.RegisterScene("GameScene", typeof(EventSystem), typeof(ReadPuzzle), typeof(AD), typeof(UnityInAppsIntegration), typeof(GameControl), typeof(SpecialPanl), typeof(jinbi));
         Engine.RegisterPrefabs(typeof(GameControl), nameof(GameControl.yd));
         Engine.RegisterHidden(typeof(GameControl), nameof(GameControl.zhepanl), nameof(GameControl.tishitext), nameof(GameControl.sc), nameof(GameControl.chou), nameof(GameControl.rate));
         Engine.RegisterHidden(typeof(StartControl), nameof(StartControl.zhengPanl), nameof(StartControl.Daily), nameof(StartControl.sc));
