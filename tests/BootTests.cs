@@ -14,14 +14,6 @@ using Xunit;
 /// <summary>J1 boot (splash, remote config) and J2 mode select, from the start.</summary>
 public class BootTests : GameTest
 {
-    const string NoServer = "http://127.0.0.1:9";
-
-    public BootTests()
-    {
-        ServerSetting.Address = NoServer;
-    }
-
-    void Relaunch() { Restart(); ServerSetting.Address = NoServer; }
 
     string CachePath => Path.Combine(SaveFolder, "cross_config");
 
@@ -34,7 +26,7 @@ public class BootTests : GameTest
         Assert.Contains("CoinRecorder/jinbitext: 500", home); // the shipped config's init_coins
         Assert.False(File.Exists(CachePath));                  // nothing answered, nothing cached
 
-        Relaunch();
+        Restart();
         Assert.StartsWith("scene SlectGame", Run("frames 120", "show"));
         Assert.Empty(Engine.Errors);
     }
@@ -56,7 +48,7 @@ public class BootTests : GameTest
         }
         finally { server.Kill(true); server.WaitForExit(); }
 
-        Relaunch();
+        Restart();
         Run("frames 120");
         Assert.Equal(777, GameStrady.getInstance().GetInitCoin());
     }
@@ -81,7 +73,7 @@ public class BootTests : GameTest
             Assert.Equal(LanguageType.DE, GameDataManager.getInstance().languageType);
 
             CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-            Relaunch();
+            Restart();
             Run("frames 120");
             Assert.Equal(LanguageType.DE, GameDataManager.getInstance().languageType);
         }
@@ -93,7 +85,7 @@ public class BootTests : GameTest
     {
         Boot();
         Run("frames 120");
-        Relaunch();
+        Restart();
         Run("frames 120");
 
         Run("key Escape", "frames 20");

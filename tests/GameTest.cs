@@ -17,9 +17,13 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "wordgame-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>No server answers here (the discard port); a test that needs one starts it.</summary>
+    protected const string NoServer = "http://127.0.0.1:9";
+
     protected GameTest()
     {
         ResetStatics();
+        ServerSetting.Address = NoServer;
         Engine.Reset(SaveFolder);
         Program.RegisterScenes();
     }
@@ -40,10 +44,15 @@ public abstract class GameTest : IDisposable
     {
         Engine.Quit();
         ResetStatics();
+        ServerSetting.Address = NoServer;
         Engine.Reset(SaveFolder);
         Program.RegisterScenes();
         Boot();
     }
+
+    /// <summary>Spells a word on the word-cross wheel: presses the first letter, enters the others, releases.</summary>
+    protected void Spell(params int[] letters) =>
+        Run(letters.Select((l, i) => (i == 0 ? "press" : "enter") + " LetterBtn#" + l).Append("release").Append("frames 120").ToArray());
 
     protected static T Find<T>(int index = 0) where T : Component => (T)Engine.Nth(typeof(T), index);
 

@@ -10,7 +10,6 @@ public class HomePacksLevelsTests : GameTest
 {
     public HomePacksLevelsTests()
     {
-        ServerSetting.Address = "http://127.0.0.1:9";
         Boot();
         Run("frames 120");
     }

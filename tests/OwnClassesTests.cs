@@ -12,7 +12,6 @@ public class OwnClassesTests : GameTest
 {
     public OwnClassesTests()
     {
-        ServerSetting.Address = "http://127.0.0.1:9";
         Boot();
         Run("frames 120");
     }

@@ -16,8 +16,6 @@ using Xunit;
 /// </summary>
 public class WordCrossCoinsTests : GameTest
 {
-    public WordCrossCoinsTests() => ServerSetting.Address = "http://127.0.0.1:9";
-
     /// <summary>Starts offline with the shipped config, or with a strategy item of both user groups replaced
     /// (as a cached server config would).</summary>
     void Start(string item = null, string json = null)
@@ -44,8 +42,6 @@ public class WordCrossCoinsTests : GameTest
     static void Pay(string productId) =>
         UnityInAppsIntegration.THIS.ProcessPurchase(new PurchaseEventArgs(new Product(productId, ProductType.Consumable)));
 
-    void Spell(params int[] letters) =>
-        Run(letters.Select((l, i) => (i == 0 ? "press" : "enter") + " LetterBtn#" + l).Append("release").Append("frames 60").ToArray());
 
     static bool InterstitialShown => UnityEngine.Device.Lines.Any(l => l.StartsWith("ads: interstitial") && l.EndsWith(" show"));
 

@@ -16,7 +16,6 @@ public class WordCrossHintTests : GameTest
     const int E = 0, T = 1, A = 2;
     public WordCrossHintTests()
     {
-        ServerSetting.Address = "http://127.0.0.1:9";
         Boot();
         Run("frames 120");
     }
@@ -29,8 +28,6 @@ public class WordCrossHintTests : GameTest
         if (level == 1) Run("call GameHelper#1.skip", "frames 30");
     }
 
-    void Spell(params int[] letters) =>
-        Run(letters.Select((l, i) => (i == 0 ? "press" : "enter") + " LetterBtn#" + l).Append("release").Append("frames 120").ToArray());
 
     static string[] Board(string shown) =>
         shown.Split('\n').Where(l => l.Contains("GameBoard/Item(Clone)/charText: ")).Select(l => l.Split(": ")[1].Trim()).ToArray();

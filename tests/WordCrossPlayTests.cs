@@ -16,7 +16,6 @@ public class WordCrossPlayTests : GameTest
 
     public WordCrossPlayTests()
     {
-        ServerSetting.Address = "http://127.0.0.1:9";
         Boot();
         Run("frames 120");
     }
@@ -28,8 +27,6 @@ public class WordCrossPlayTests : GameTest
         if (ShareClass.level == 1) Run("call GameHelper#1.skip", "frames 30");
     }
 
-    void Spell(params int[] letters) =>
-        Run(letters.Select((l, i) => (i == 0 ? "press" : "enter") + " LetterBtn#" + l).Append("release").Append("frames 120").ToArray());
 
     static string[] Board(string shown) =>
         shown.Split('\n').Where(l => l.StartsWith("GameBoard/Item(Clone)/charText: ")).Select(l => l.Substring(32).Trim()).ToArray();

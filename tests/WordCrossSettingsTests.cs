@@ -15,16 +15,8 @@ using Xunit;
 /// </summary>
 public class WordCrossSettingsTests : GameTest
 {
-    const string NoServer = "http://127.0.0.1:9";
-
-    public WordCrossSettingsTests()
-    {
-        ServerSetting.Address = NoServer;
-    }
-
     void Start() { Boot(); Run("frames 120"); }
 
-    void Relaunch() { Restart(); ServerSetting.Address = NoServer; }
 
     void PlayLevel1() { Start(); Run("call StartController.play", "frames 120", "call GameHelper#1.skip", "frames 30"); }
 
@@ -49,7 +41,7 @@ public class WordCrossSettingsTests : GameTest
 
         Assert.StartsWith("scene ws_Dynamic_Start", Run("call PauseAnds.ClickHome", "frames 60", "show"));
         Assert.StartsWith("scene ws_Dynamic_Level", Run("call StartController.play", "frames 60", "call PauseAnds.ClickChapter", "frames 60", "show"));
-        Relaunch();
+        Restart();
         Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60");
         Assert.False(Find<PauseAnds>().soundobj.activeSelf);          // still off after a restart
         Assert.StartsWith("scene ws_Dynamic_Level", Run("call StartController.play", "frames 60", "call PauseAnds.quit", "frames 60", "show"));
@@ -106,7 +98,7 @@ public class WordCrossSettingsTests : GameTest
         Run("call PauseAnds.ClickHome", "frames 60", "call PauseAnds.Opentn", "frames 30", "call PauseAnds.OnThemeBtnClick", "frames 30",
             "call ThemeSelectDialog.OnDynamicThemeClick", "call ThemeSelectDialog.Dismiss", "frames 60");
         Assert.StartsWith("scene ws_Dynamic_Start", Run("show"));
-        Relaunch();
+        Restart();
         Assert.Equal(ThemeManager.Theme.Dynamic, ThemeManager.GetCurrentTheme());
     }
 
@@ -215,7 +207,7 @@ public class WordCrossSettingsTests : GameTest
         Assert.Equal(new[] { TimeSpan.FromHours(48), TimeSpan.FromHours(72) }, reminders.Select(n => n.Delay));
         Assert.Contains("com.zb.notificationview.FloatNotificationManager.send(2, 2, notification_puzzle_try, play, 259200000)", Device.Lines);
 
-        Relaunch();
+        Restart();
         Run("frames 2");
         Assert.Contains("com.zb.notificationview.FloatNotificationManager.cancelAllSystemNotification()", Device.Lines);
     }

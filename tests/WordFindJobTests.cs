@@ -8,17 +8,12 @@ using Xunit;
 /// <summary>A returning player in the word-find mode, driven with the typed commands.</summary>
 public abstract class WordFindTest : GameTest
 {
-    const string NoServer = "http://127.0.0.1:9";
-
-    protected WordFindTest() => ServerSetting.Address = NoServer;
-
     /// <summary>Second launch (SlectGame), then word-find's home; beforeHome sets prefs read on the way in.</summary>
     protected void Home(Action beforeHome = null)
     {
         Boot();
         Run("frames 120");
         Restart();
-        ServerSetting.Address = NoServer;
         Run("frames 120");
         beforeHome?.Invoke();
         Run("call ModeSeleceController.OnWordFindClick", "frames 60");
