@@ -18,7 +18,7 @@ public class BootTests : GameTest
     string CachePath => Path.Combine(SaveFolder, "cross_config");
 
     [Fact]
-    public void NewPlayerBootsToTheWordCrossHomeAndALaterLaunchToModeSelect()
+    public void NewPlayerBootsToTheWordCrossHomeOnEveryLaunch()
     {
         Boot();
         var home = Run("frames 120", "show");
@@ -27,7 +27,7 @@ public class BootTests : GameTest
         Assert.False(File.Exists(CachePath));                  // nothing answered, nothing cached
 
         Restart();
-        Assert.StartsWith("scene SlectGame", Run("frames 120", "show"));
+        Assert.StartsWith("scene ws_Dynamic_Start", Run("frames 120", "show"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -54,14 +54,6 @@ public class BootTests : GameTest
     }
 
     [Fact]
-    public void AWordFindPlayerSeesModeSelectOnTheFirstLaunch()
-    {
-        PlayerPrefs.SetInt("Totalcoin", 40);
-        Boot();
-        Assert.StartsWith("scene SlectGame", Run("frames 120", "show"));
-    }
-
-    [Fact]
     public void FirstLaunchTakesTheLanguageFromTheSystemOnce()
     {
         var culture = CultureInfo.CurrentUICulture;
@@ -83,10 +75,9 @@ public class BootTests : GameTest
     [Fact]
     public void ModeSelectOpensBothModesAndEscapeOpensTheQuitPanel()
     {
+        PlayerPrefs.SetInt("Totalcoin", 8);                     // a phone with the word-find game's data
         Boot();
-        Run("frames 120");
-        Restart();
-        Run("frames 120");
+        Assert.StartsWith("scene SlectGame", Run("frames 120", "show"));
 
         Run("key Escape", "frames 20");
         var panel = Find<quitPanl>();

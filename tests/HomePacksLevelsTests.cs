@@ -53,7 +53,7 @@ public class HomePacksLevelsTests : GameTest
     }
 
     [Fact]
-    public void EscapeClosesSettingsThenTheDailyWheelThenGoesBackToModeSelect()
+    public void EscapeClosesSettingsThenTheDailyWheelThenOpensTheQuitPanel()
     {
         Assert.Single(DialogManager.Instance.Dialogs); // the first day's reward wheel
         Run("call PauseAnds.Opentn", "frames 20", "key Escape", "frames 20");
@@ -62,7 +62,9 @@ public class HomePacksLevelsTests : GameTest
 
         Run("key Escape", "frames 30");
         Assert.Empty(DialogManager.Instance.Dialogs);
-        Assert.StartsWith("scene SlectGame", Run("key Escape", "frames 2", "show"));
+        Run("key Escape", "frames 20");
+        Assert.Equal("ws_Dynamic_Start", Engine.ActiveScene);
+        Assert.Equal(1f, Find<StartController>().Quit.body.localScale.x, 3);
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class WordCrossCoinsTests : GameTest
     void StartWithSpin(double probWithVideo) =>
         Start("spin_reward", "{\"price\":30,\"prob_with_video\":" + probWithVideo + ",\"items\":[{\"type\":\"coin\",\"num\":20,\"prob\":1}]}");
 
-    void Relaunch() => Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60");
+    void Relaunch() => Run("frames 120");
 
     /// <summary>Level 2 (free coins start past level 1); its fill-letter tutorial left open.</summary>
     void PlayLevelTwo() => Run("call StartController.OnLevelTestButtonClick 1", "call StartController.play", "frames 120");

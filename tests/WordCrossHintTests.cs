@@ -139,7 +139,7 @@ public class WordCrossHintTests : GameTest
         Assert.Equal(new[] { "TEA" }, File.ReadAllLines(Path.Combine(SaveFolder, "us_WordMeaningFound")));
 
         Restart();
-        Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60", "call StartController.play", "frames 120");
+        Run("frames 120", "call StartController.play", "frames 120");
         var again = Run("call GameGridItem#0.OnCharClick", "frames 60", "show");   // T of TEA on the board
         Assert.Contains("Text1: The dried leaves used to make this drink.", again);
         Assert.DoesNotContain("PurchaseDialog", again);

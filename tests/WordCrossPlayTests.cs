@@ -151,7 +151,7 @@ public class WordCrossPlayTests : GameTest
         PlayLatestLevel();
         Spell(T, E, A);
         Restart();
-        Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60", "call StartController.play", "frames 120");
+        Run("frames 120", "call StartController.play", "frames 120");
         Assert.Equal(new[] { "T", "E", "A" }, Board(Run("show")));
         Spell(T, E, A);
         Assert.Equal(505, CoinRecorder.coin);                        // the restored word pays nothing again
@@ -193,7 +193,7 @@ public class WordCrossPlayTests : GameTest
         Assert.Equal(1, Epanl.BounsWordNum);
 
         Restart();
-        Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60", "call StartController.play", "frames 120");
+        Run("frames 120", "call StartController.play", "frames 120");
         Run("press LetterBtn#0", "enter LetterBtn#1", "enter LetterBtn#2", "release");
         Assert.Contains("tishi/Text: Duplicate bonus words", Run("show"));
         Assert.Equal(1, Epanl.BounsWordNum);

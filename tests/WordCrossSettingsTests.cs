@@ -42,7 +42,7 @@ public class WordCrossSettingsTests : GameTest
         Assert.StartsWith("scene ws_Dynamic_Start", Run("call PauseAnds.ClickHome", "frames 60", "show"));
         Assert.StartsWith("scene ws_Dynamic_Level", Run("call StartController.play", "frames 60", "call PauseAnds.ClickChapter", "frames 60", "show"));
         Restart();
-        Run("frames 120", "call ModeSeleceController.OnWordScapeClick", "frames 60");
+        Run("frames 120");
         Assert.False(Find<PauseAnds>().soundobj.activeSelf);          // still off after a restart
         Assert.StartsWith("scene ws_Dynamic_Level", Run("call StartController.play", "frames 60", "call PauseAnds.quit", "frames 60", "show"));
     }
@@ -151,7 +151,6 @@ public class WordCrossSettingsTests : GameTest
             Restart();
             ServerSetting.Address = address;
             Run("frames 120");
-            Run("call ModeSeleceController.OnWordScapeClick", "frames 60");
             Assert.Equal(1, GameDataManager.getInstance().GetLatestLevel());
             Run("call FBButton.OnFacebookBtnClick", "frames 60");
             Assert.Equal(3, GameDataManager.getInstance().GetLatestLevel());

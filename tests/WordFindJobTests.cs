@@ -8,12 +8,11 @@ using Xunit;
 /// <summary>A returning player in the word-find mode, driven with the typed commands.</summary>
 public abstract class WordFindTest : GameTest
 {
-    /// <summary>Second launch (SlectGame), then word-find's home; beforeHome sets prefs read on the way in.</summary>
+    /// <summary>A phone with the word-find game's data boots to SlectGame, then word-find's home; beforeHome sets prefs read on the way in.</summary>
     protected void Home(Action beforeHome = null)
     {
+        PlayerPrefs.SetInt("Totalcoin", 8);
         Boot();
-        Run("frames 120");
-        Restart();
         Run("frames 120");
         beforeHome?.Invoke();
         Run("call ModeSeleceController.OnWordFindClick", "frames 60");
@@ -222,6 +221,7 @@ public class WordFindJobTests : WordFindTest
     [Fact]
     public void J44_SettingsToggleSoundRateMailAndMoreGamesOpenTheirPages()
     {
+        PlayerPrefs.SetInt("Sound", 1);                 // saved by the word-find game's first run
         Home();
         var set = Find<ShezhiPanl>();
         var more = Find<MoreGame>();

@@ -100,7 +100,7 @@ namespace Model
 
         /// <summary>
         /// Once the only-show flag is set, this always returns false. A first launch with no
-        /// "Totalcoin" key returns false.
+        /// "Totalcoin" key sets that flag permanently and returns false.
         /// </summary>
         internal bool IsShowTwoMode()
         {
@@ -109,6 +109,10 @@ namespace Model
             // A user who is past the first launch, or who has legacy coin data, counts as an
             // existing user.
             result = !IsFirstIn() || PlayerPrefs.HasKey("Totalcoin");
+            if (!result) {
+                PlayerPrefs.SetInt(PlayPrefConstant.KEY_ONLY_SHOW_WORD_CROSS,1);
+                PlayerPrefs.Save();
+            }
             return result;
         }
 
@@ -215,7 +219,7 @@ namespace Model
         }
 
         /// <summary>
-        /// Same test as IsShowTwoMode, but a first launch also sets the only-show flag (not flushed).
+        /// Same test as IsShowTwoMode, but the flag it sets is not flushed here.
         /// </summary>
         internal bool IsUser()
         {
