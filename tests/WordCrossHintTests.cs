@@ -71,7 +71,7 @@ public class WordCrossHintTests : GameTest
     {
         Play(2);                                                     // RATE, TEAR, ART, EAR
         string letter = Find<GameController>().FillLetterBtn.GetComponentInChildren<UnityEngine.UI.Text>().text;
-        Assert.Contains("FillLetterTutorialDialog(Clone)/MsgText: title_tutorial_fill_letter", Run("show"));
+        Assert.Contains($"FillLetterTutorialDialog(Clone)/MsgText: All letters {letter} will be revealed", Run("show"));
         Run("press FillLetterTutorialDialog", "release");            // a tap beside the target
         Assert.NotNull(Find<wordScape.UI.dialog.FillLetterTutorialDialog>());
 
@@ -106,7 +106,7 @@ public class WordCrossHintTests : GameTest
         Run("call HintTutorial.backbtn", "frames 30");
         Wrong(); Wrong(); Wrong();                                   // 4 wrong words, 4 words
         var offer = Run("show");
-        Assert.Contains("PurchaseDialog(Clone)/Title: title_skip_level", offer);
+        Assert.Contains("PurchaseDialog(Clone)/Title: Skip level", offer);
         Assert.Contains("PurchaseDialog(Clone)/CoinNumText: 100", offer);
         Run("call PurchaseDialog.NoBtnClick", "frames 30");
         Assert.Contains("GameController/title: Level 2", Run("show"));

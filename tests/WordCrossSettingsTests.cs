@@ -56,7 +56,7 @@ public class WordCrossSettingsTests : GameTest
         Assert.Contains("OpenURL http://play.google.com/store/apps/details?id=com.example.wordpuzzle", Device.Lines);
         Assert.True(GameDataManager.getInstance().IsRate());
         var capture = Path.Combine(SaveFolder, "unityWordFindScreenCapture.jpg");
-        Assert.Contains("share image " + capture + " subject \"WordFind\" text \"AskFriendContent\"", Device.Lines);
+        Assert.Contains("share image " + capture + " subject \"WordFind\" text \"Can you help me with this word puzzle?\"", Device.Lines);
         Assert.True(File.Exists(capture));
         var mail = Device.Lines.Single(l => l.StartsWith("e-mail to support@mail.example subject \"Game Support\" attachment "));
         Assert.Contains("\\nLevel Language:us\\nLevel:1\\n", mail);
@@ -170,7 +170,7 @@ public class WordCrossSettingsTests : GameTest
         foreach (var call in new[] { "setTableItem(0, 0, T)", "setTableItem(2, 0, A)", "setTableItemSpecial(1, 1)", "setTableItemNotFound(2, 2)", "setKeyChar(2, A)" })
             Assert.Contains(builder + "." + call, Device.Lines);
         var picture = Path.Combine(SaveFolder, "share_temp.jpg");
-        Assert.Equal("share image " + picture + " subject \"Help me out on WordConnect!\" text \"AskFriendContent\"", Device.Lines.Last());
+        Assert.Equal("share image " + picture + " subject \"Help me out on WordConnect!\" text \"Can you help me with this word puzzle?\"", Device.Lines.Last());
         Assert.True(File.Exists(picture));
         Assert.Equal(Vector3.zero, Find<PauseAnds>().transform.localScale);
     }
@@ -204,7 +204,7 @@ public class WordCrossSettingsTests : GameTest
         var reminders = NotificationManager.Scheduled.Cast<NotificationParams>().ToList();
         Assert.Equal(new[] { 1, 2 }, reminders.Select(n => n.Id));
         Assert.Equal(new[] { TimeSpan.FromHours(48), TimeSpan.FromHours(72) }, reminders.Select(n => n.Delay));
-        Assert.Contains("com.zb.notificationview.FloatNotificationManager.send(2, 2, notification_puzzle_try, play, 259200000)", Device.Lines);
+        Assert.Contains("com.zb.notificationview.FloatNotificationManager.send(2, 2, Try TEA!, play, 259200000)", Device.Lines);
 
         Restart();
         Run("frames 2");

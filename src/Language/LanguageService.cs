@@ -7,9 +7,10 @@ namespace Language
 {
     /// <summary>
     /// The texts of the current language. The code asks by key, and the key is the English text
-    /// (or an id with an English default). A language other than US has a table in
-    /// Resources/Language/{name} (de.txt): one line a key, the key, a TAB, the text. A key that the
-    /// table lacks, and every key in US, shows the default when one is given, else the key itself.
+    /// (or an id with an English default). Each language has a table in Resources/Language/{name}
+    /// (us.txt, de.txt): one line a key, the key, a TAB, the text; us.txt holds the ids that are
+    /// asked for with no default. A key that the table lacks shows the default when one is given,
+    /// else the key itself.
     /// The current language is GameDataManager's languageType.
     /// </summary>
     public class LanguageService : Singleton<LanguageService>
@@ -79,10 +80,6 @@ namespace Language
         private static Dictionary<string, string> LoadTexts(LanguageType languageType)
         {
             var texts = new Dictionary<string, string>();
-            if (languageType == LanguageType.US)
-            {
-                return texts;
-            }
             TextAsset table = Resources.Load<TextAsset>("Language/" + languageType.GetName());
             if (table == null)
             {
