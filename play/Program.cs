@@ -43,6 +43,18 @@ public static class Program
         Engine.RegisterHidden(typeof(GuanControl), nameof(GuanControl.sc));
         Engine.RegisterHidden(typeof(SpecialPanl), nameof(SpecialPanl._sales));
         Engine.RegisterHidden(typeof(choujiang), nameof(choujiang.offs));
+        Engine.RegisterSaved<quitPanl>(q => q.gameObject.SetActive(false));
+        Engine.RegisterSaved<pangePanl>(p => p.pagel = new Pagelevel[0]);
+        Engine.RegisterLinks(typeof(StartControl), typeof(Dailyreward), nameof(StartControl.Daily));
+        Engine.RegisterSaved<ShezhiPanl>(s => s.gameObject.SetActive(false));
+        Engine.RegisterLinks(typeof(ShezhiPanl), typeof(MoreGame), nameof(ShezhiPanl.Mgame));
+        Engine.RegisterHidden(typeof(ShezhiPanl), nameof(ShezhiPanl.Mgame));
+        Engine.RegisterLinks(typeof(Offsales), typeof(choujiang), nameof(Offsales.choujian));
+        Engine.RegisterShared(typeof(choujiang), nameof(choujiang.zhepanl), typeof(GameControl), nameof(GameControl.zhepanl));
+        Engine.RegisterShared(typeof(RatePanl), nameof(RatePanl.zhepanl), typeof(GameControl), nameof(GameControl.zhepanl));
+        Engine.RegisterShared(typeof(Shangcheng), nameof(Shangcheng.zhepanl), typeof(GameControl), nameof(GameControl.zhepanl));
+        Engine.RegisterHidden(typeof(GameController), nameof(GameController.ep));
+        Engine.RegisterSaved<TreeGrowProgress>(t => t.transform.localScale = Vector3.zero);
     }
 
     public static void Main(string[] args)

@@ -1115,7 +1115,6 @@ public class GameControl : MonoBehaviour {
 	private void successNext(){
 		if (chouflag) {
 			chou.gameObject.SetActive (true);
-			chou.zhepanl = zhepanl;
 			zhepanl.SetActive (true);//开
 			chou.Doaction (true, 0);
 			chouflag = false;

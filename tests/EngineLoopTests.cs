@@ -9,9 +9,10 @@ public class EngineLoopTests : GameTest
     {
         Engine.RegisterScene("QuitPanelScene", typeof(quitPanl));
         Engine.LoadSceneNow("QuitPanelScene");
-        var panel = Find<quitPanl>();
+        Assert.Contains("no active quitPanl", Run("call quitPanl.NO"));   // saved hidden
 
-        Run("call quitPanl.quitbtn");
+        Run("call quitPanl!.quitbtn");
+        var panel = Find<quitPanl>();
         Assert.InRange(panel.body.localScale.x, 0.01f, 0.99f);
         Run("frames 15");
         Assert.Equal(1f, panel.body.localScale.x, 3);

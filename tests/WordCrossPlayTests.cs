@@ -88,12 +88,12 @@ public class WordCrossPlayTests : GameTest
     {
         PlayLatestLevel();
         Spell(E, T, A);
-        var listed = Run("frames 60", "show");
-        Assert.Contains("Epanl/BonusContentRoot/BonusWordFound(Clone)/BonusWordText: ETA", listed);
         Assert.Contains("\"us_bonus_word_found\":\"1|ETA\"", Prefs);
+        Assert.Null(Find<Epanl>());                                   // the list is saved hidden
 
+        var listed = Run("frames 60", "call Epanl!.Show true", "frames 30", "show");
+        Assert.Contains("Epanl/BonusContentRoot/BonusWordFound(Clone)/BonusWordText: ETA", listed);
         var ep = Find<Epanl>();
-        Run("call Epanl.Show true", "frames 30");
         Assert.True(ep.IsShowing && ShareClass.Epanlf);
         Run("call Epanl.Show false", "frames 30");
         Assert.False(ep.IsShowing || ep.gameObject.activeSelf || ShareClass.Epanlf);

@@ -75,12 +75,12 @@ public class WordCrossSettingsTests : GameTest
             "call PurchaseDialog.OkBtnClick", "frames 60");
         var de = Run("show");
         Assert.Contains("Text1: Große Tür in einer Mauer oder einem Zaun.", de);
-        Assert.DoesNotContain("BonusWordText: ETA", de);
         Run("call WordDefinationDialog.Close", "call WordDictionaryDialog.Close", "frames 30");
         Assert.Contains("tishi/Text: Falsche Wortlänge", Run("press LetterBtn#0", "enter LetterBtn#1", "release", "show"));
+        Assert.DoesNotContain("BonusWordText: ETA", Run("call Epanl!.Show true", "frames 30", "show"));
 
         ChooseLanguage("US");
-        var us = Run("show");
+        var us = Run("call Epanl!.Show true", "frames 30", "show");
         Assert.Equal("ETA", string.Concat(Enumerable.Range(0, 3).Select(i => Find<LetterBtn>(i).tvalue)));
         Assert.Contains("BonusWordText: ETA", us);
         Assert.Equal(LanguageType.US, GameDataManager.getInstance().languageType);

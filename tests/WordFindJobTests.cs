@@ -56,7 +56,9 @@ public class WordFindJobTests : WordFindTest
         Run("call StartControl.Shangchengbtn", "frames 30");
         Assert.True(home.sc.gameObject.activeSelf);
         Run("call StartControl.Back", "call ModeSeleceController.OnWordFindClick", "frames 30");
-        Assert.False(Find<StartControl>().Daily.activeSelf);
+        Assert.Null(Find<Dailyreward>());                // signed in today: no sign-in on a second visit
+        Assert.Contains("no active Dailyreward", Run("call Dailyreward.sign"));
+        Assert.Equal(9, Hints);
         Run("call StartControl.selectLevel");
         Assert.Equal("LevelPageScene", Engine.ActiveScene);
     }
@@ -182,8 +184,10 @@ public class WordFindJobTests : WordFindTest
         Run("call choujiang.Click", "frames 400");
         Assert.InRange(Hints, 9, 18);
         Assert.False(Game.chou.gameObject.activeSelf);
-        Assert.False(Game.zhepanl.activeSelf);
-        Run("frames 60", "press Ablock#0");
+        Assert.True(Find<RatePanl>() != null && Game.zhepanl.activeSelf);   // then the rate prompt, under the same mask
+        Run("press Ablock#0", "release");
+        Assert.Empty(Ablock.AblocKs);
+        Run("call RatePanl.nexttime", "frames 60", "press Ablock#0");
         Assert.Single(Ablock.AblocKs);
     }
 
@@ -223,19 +227,24 @@ public class WordFindJobTests : WordFindTest
     {
         PlayerPrefs.SetInt("Sound", 1);                 // saved by the word-find game's first run
         Home();
+        Assert.Null(Find<ShezhiPanl>());
+        Assert.Null(Find<MoreGame>());
+        Run("call ShezhiPanl!.setbtn", "frames 30", "call ShezhiPanl.sound", "call ShezhiPanl.Rate", "call ShezhiPanl.Email");
         var set = Find<ShezhiPanl>();
-        var more = Find<MoreGame>();
-        Run("call ShezhiPanl.setbtn", "frames 30", "call ShezhiPanl.sound", "call ShezhiPanl.Rate", "call ShezhiPanl.Email");
         Assert.Equal((0, 1), (PlayerPrefs.GetInt("Sound"), PlayerPrefs.GetInt("rted")));
         Assert.Same(set.soundimage[0], set.soundbtnImage.sprite);
         Assert.True(Logged("OpenURL http://play.google.com/store/apps/details?id=com.crazy.letter.wordfind"));
         Assert.Contains(UnityEngine.Device.Lines, l => l.StartsWith("android: send e-mail to support@mail.example"));
-        Run("call ShezhiPanl.Game", "frames 40", "call MoreGame.gamebtn 1", "call MoreGame.back", "frames 40");
-        Assert.True(set.Mgame.activeSelf);
+        for (int visit = 0; visit < 2; visit++)             // More games opens again after its back
+        {
+            Run("call ShezhiPanl!.setbtn", "frames 30", "call ShezhiPanl.Game", "frames 40");
+            Assert.NotNull(Find<MoreGame>());
+            Assert.False(set.gameObject.activeSelf);
+            Run("call MoreGame.gamebtn 1", "call MoreGame.back", "frames 40");
+            Assert.Null(Find<MoreGame>());
+        }
         Assert.True(Logged("OpenURL http://play.google.com/store/apps/details?id=com.example.moregame.two"));
-        Assert.False(set.gameObject.activeSelf || more.gameObject.activeSelf);
-        set.setbtn();                                   // the home's settings button
-        Run("call ShezhiPanl.setBack", "frames 40");
+        Run("call ShezhiPanl!.setbtn", "frames 30", "call ShezhiPanl.setBack", "frames 40");
         Assert.False(set.gameObject.activeSelf || set.zhengPanl.activeSelf);
     }
 }

@@ -81,6 +81,8 @@ public class WordFindRuleTests : WordFindTest
         Assert.True(Logged("billing: purchase com.crazy.letter.wordfind." + new[] { "chips4p", "chips8", "chips15p" }[offer] + " answered unpaid"));
         Assert.Equal(8, Hints);
         Assert.Null(Find<Offsales>());
+        Assert.Null(Find<choujiang>());
+        Run("call RatePanl.nexttime");
         Assert.False(Game.zhepanl.activeSelf);
         Assert.Equal("RNFE", string.Concat(Enumerable.Range(0, 4).Select(i => Find<Ablock>(i).value)));
     }

@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             foreach (var g in AllObjects().ToArray()) g.destroyed = true;
             foreach (var c in all) c.destroyed = true;
-            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); prefabFields.Clear(); hiddenFields.Clear(); partFields.Clear(); linkFields.Clear(); pendingStart.Clear(); routines.Clear();
+            roots.Clear(); Device.Lines.Clear(); all.Clear(); scenes.Clear(); prefabFields.Clear(); hiddenFields.Clear(); partFields.Clear(); linkFields.Clear(); sharedFields.Clear(); savedStates.Clear(); pendingStart.Clear(); routines.Clear();
             timers.Clear(); doomed.Clear(); deferred.Clear(); Errors.Clear();
             building = false; pendingScene = null; ActiveScene = ""; QuitRequested = false;
             TweenReset?.Invoke();
@@ -84,6 +84,19 @@ namespace UnityEngine
         {
             foreach (var f in fields) linkFields[(component, f)] = target;
         }
+
+        static readonly Dictionary<(Type, string), (Type owner, string field)> sharedFields = new Dictionary<(Type, string), (Type, string)>();
+
+        /// <summary>Scene data: this field of the component type refers to the same object as that field
+        /// of the scene's one owner object, where the scene has one (a mask that several panels share).</summary>
+        public static void RegisterShared(Type component, string field, Type owner, string ownerField) =>
+            sharedFields[(component, field)] = (owner, ownerField);
+
+        static readonly Dictionary<Type, Action<Component>> savedStates = new Dictionary<Type, Action<Component>>();
+
+        /// <summary>Scene data: how the scene or prefab saved each object carrying the component (hidden,
+        /// scaled, a field that holds nothing, a part's setting); applied as it is made, before its blanks.</summary>
+        public static void RegisterSaved<T>(Action<T> saved) where T : Component => savedStates[typeof(T)] = c => saved((T)c);
 
         static readonly HashSet<(Type, string)> partFields = new HashSet<(Type, string)>();
 
@@ -244,6 +257,7 @@ namespace UnityEngine
                 foreach (var t in new[] { rc.m_Type0, rc.m_Type1 })
                     if (t != null && !go.components.Any(c => t.IsInstanceOfType(c))) AddComponent(go, t);
             var comp = AttachNew(go, type);
+            if (go.placeholder && savedStates.TryGetValue(type, out var saved)) saved(comp);
             if (go.placeholder) FillBlankFields(comp);
             if (comp is Behaviour b && go.activeInHierarchy)
             {
@@ -436,21 +450,27 @@ namespace UnityEngine
 
         static void FillBlankFields(Component comp)
         {
-            foreach (var f in ScriptFields(comp.GetType()))
-            {
-                var value = f.GetValue(comp);
-                // An array that only the field initializer made (no element set) is what the scene's
-                // serialized array replaces in Unity, so it gets blank elements too.
-                bool unset = value is Object[] arr && arr.Length > 0 && arr.All(e => !Object.Alive(e));
-                if (value is Object o ? Object.Alive(o) : value != null && !unset) continue;
-                var blank = prefabFields.Contains((f.DeclaringType, f.Name)) ? BlankAsset(f.FieldType, f.Name)
-                    : partFields.Contains((f.DeclaringType, f.Name)) ? BlankObject(f.FieldType, f.Name, comp.gameObject, true)
-                    : linkFields.TryGetValue((f.DeclaringType, f.Name), out var target) ? Linked(target, f.FieldType)
-                    : Blank(f.FieldType, f.Name, comp.gameObject, 0);
-                if (blank != null) f.SetValue(comp, blank);
-                if (hiddenFields.Contains((f.DeclaringType, f.Name)))
-                    (blank as GameObject ?? (blank as Component)?.gameObject)?.SetActive(false);
-            }
+            foreach (var f in ScriptFields(comp.GetType())) FillField(comp, f);
+        }
+
+        /// <summary>Fills one field that the code leaves empty as the scene would; returns its value.</summary>
+        static object FillField(Component comp, FieldInfo f)
+        {
+            var value = f.GetValue(comp);
+            // An array that only the field initializer made (no element set) is what the scene's
+            // serialized array replaces in Unity, so it gets blank elements too.
+            bool unset = value is Object[] arr && arr.Length > 0 && arr.All(e => !Object.Alive(e));
+            if (value is Object o ? Object.Alive(o) : value != null && !unset) return value;
+            var blank = prefabFields.Contains((f.DeclaringType, f.Name)) ? BlankAsset(f.FieldType, f.Name)
+                : partFields.Contains((f.DeclaringType, f.Name)) ? BlankObject(f.FieldType, f.Name, comp.gameObject, true)
+                : linkFields.TryGetValue((f.DeclaringType, f.Name), out var target) ? Linked(target, f.FieldType)
+                : sharedFields.TryGetValue((f.DeclaringType, f.Name), out var shared) && FindAll(shared.owner, true).FirstOrDefault() is Component owner
+                    ? FillField(owner, ScriptFields(shared.owner).First(x => x.Name == shared.field))
+                : Blank(f.FieldType, f.Name, comp.gameObject, 0);
+            if (blank != null) f.SetValue(comp, blank);
+            if (hiddenFields.Contains((f.DeclaringType, f.Name)))
+                (blank as GameObject ?? (blank as Component)?.gameObject)?.SetActive(false);
+            return blank;
         }
 
         /// <summary>What a scene would have held in a field that the code leaves empty.</summary>
