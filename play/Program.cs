@@ -54,6 +54,8 @@ public static class Program
         Engine.RegisterShared(typeof(RatePanl), nameof(RatePanl.zhepanl), typeof(GameControl), nameof(GameControl.zhepanl));
         Engine.RegisterShared(typeof(Shangcheng), nameof(Shangcheng.zhepanl), typeof(GameControl), nameof(GameControl.zhepanl));
         Engine.RegisterHidden(typeof(GameController), nameof(GameController.ep));
+        Engine.RegisterSaved<Pagelevel>(p => p.GetComponent<CanvasGroup>().interactable = false);
+        Engine.RegisterSaved<Guanlevel>(g => g.GetComponent<CanvasGroup>().interactable = false);
         Engine.RegisterSaved<TreeGrowProgress>(t => t.transform.localScale = Vector3.zero);
     }
 

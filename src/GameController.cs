@@ -1474,13 +1474,13 @@ public class GameController : MonoBehaviour
     void OnDestroy()
     {
         BonusWordModel.Instance.Save();
-        SaveLevelProgress();
         BillingModel.Instance.OnSpinRewardFirmAction = null;
         ADManager.Instance.OnFullScreenAdShowedHandler -= OnFullScreenAdShowed;
         ADManager.Instance.RewardVideoAdHandler = null;
         WaitForAds.Instance.OnAdShow = null;
 
         LanguageDialog.OnLanguageChangeHandler -= HandlerLanguageChanged;
+        SaveLevelProgress();
         DialogManager.Instance.ClearAll();
     }
 

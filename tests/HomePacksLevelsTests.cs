@@ -79,9 +79,10 @@ public class HomePacksLevelsTests : GameTest
         Assert.Contains("PackLevelPrefab(Clone)/title: Morning\n", packs);
 
         int morning = IndexOf<Pagelevel>(p => p.title.text == "Morning");
-        var levels = Run($"call Pagelevel#{morning}.selectPage", "frames 30", "show");
+        Assert.StartsWith($"error: Pagelevel#{morning} is not interactable\nscene ws_Dynamic_Pack", Run($"call Pagelevel#{morning}.selectPage", "frames 30", "show"));
+        var levels = Run($"call Pagelevel#{IndexOf<Pagelevel>(p => p.title.text == "Dawn")}.selectPage", "frames 30", "show");
         Assert.StartsWith("scene ws_Dynamic_Level", levels);
-        Assert.Contains("LevelSelectController/title: Morning", levels);
+        Assert.Contains("LevelSelectController/title: Dawn", levels);
 
         Assert.StartsWith("scene ws_Dynamic_Pack", Run("call LevelSelectController.back", "frames 30", "show"));
         Assert.StartsWith("scene ws_Dynamic_Start", Run("call PackController.back", "frames 30", "show"));

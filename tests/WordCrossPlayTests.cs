@@ -150,6 +150,8 @@ public class WordCrossPlayTests : GameTest
     {
         PlayLatestLevel();
         Spell(T, E, A);
+        Engine.Quit();                                               // from the game scene
+        Assert.Empty(Engine.Errors);
         Restart();
         Run("frames 120", "call StartController.play", "frames 120");
         Assert.Equal(new[] { "T", "E", "A" }, Board(Run("show")));

@@ -75,6 +75,8 @@ public class WordFindJobTests : WordFindTest
         Assert.True(pages[2].suo.activeSelf);
         Assert.False(pages[2].GetComponent<Button>().interactable);
         Assert.Equal("Medium 3X3  Levels:20", pages[2].leveltext.text);
+        Assert.StartsWith("error: Pagebtn#2 is not interactable", Run("call Pagebtn#2.button", "frames 30"));
+        Assert.Equal("LevelPageScene", Engine.ActiveScene);
         Run("call Pagebtn#1.button", "frames 30");
         Assert.Equal("Cell", Find<GuanControl>().title.text);
     }
@@ -88,6 +90,8 @@ public class WordFindJobTests : WordFindTest
         Assert.Equal(new[] { "images1", "images0", "images2" },
             new[] { 1, 2, 3 }.Select(i => Find<Guanbtn>(i).biaozhi.sprite.name));
         Assert.False(Find<Guanbtn>(3).GetComponent<Button>().interactable);
+        Assert.StartsWith("error: Guanbtn#3 is not interactable", Run("call Guanbtn#3.Guanselect", "frames 60"));
+        Assert.Equal("GuanScene", Engine.ActiveScene);
         Run("call Guanbtn#2.Guanselect", "frames 60");
         Assert.Equal("LEVEL 3", Game.GuanTitleobj.text);
         Assert.Equal("ETER", string.Concat(Enumerable.Range(0, 4).Select(i => Find<Ablock>(i).value)));

@@ -37,7 +37,7 @@ namespace UnityEngine
                     case "call": Call(arg, output); break;
                     case "press": Press(arg, output); break;
                     case "enter": Enter(arg, output); break;
-                    case "release": Release(); break;
+                    case "release": Release(output); break;
                     case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                     case "show": Show(output); break;
                     case "quit": Quit(); return;
@@ -100,6 +100,7 @@ namespace UnityEngine
             int dot = parts[0].LastIndexOf('.');
             if (dot < 0) throw new ArgumentException("call Type[#i].Method [args]");
             var target = Target(parts[0].Substring(0, dot));
+            if (!Interactable(target.gameObject)) throw new ArgumentException(parts[0].Substring(0, dot) + " is not interactable");
             string method = parts[0].Substring(dot + 1);
             var args = parts.Length > 1 ? SplitArgs(parts[1]) : new List<string>();
             var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
@@ -156,14 +157,26 @@ namespace UnityEngine
                 if (b.isActiveAndEnabled) Message(b, "OnMouseEnter");
         }
 
-        static void Release()
+        /// <summary>As Unity's event system: no tap reaches an object whose Button is not interactable, or that
+        /// sits under a CanvasGroup that is not.</summary>
+        static bool Interactable(GameObject go)
+        {
+            if (go.components.OfType<UI.Button>().Any(b => !b.interactable)) return false;
+            for (var t = go.transform; t != null; t = t.parent)
+                if (t.gameObject.components.OfType<CanvasGroup>().Any(g => !g.interactable)) return false;
+            return true;
+        }
+
+        static void Release(TextWriter output)
         {
             Input.Release();
             if (pressed == null) return;
             foreach (var b in pressed.components.OfType<MonoBehaviour>().ToArray())
                 if (b.isActiveAndEnabled) Message(b, "OnMouseUp");
             // As Unity's event system: the pointer let go on the object it pressed clicks that object.
-            if (Input.PointerObject == pressed)
+            if (Input.PointerObject == pressed && !Interactable(pressed) && pressed.components.OfType<EventSystems.IPointerClickHandler>().Any())
+                output.WriteLine("error: " + pressed.name + " is not interactable");
+            else if (Input.PointerObject == pressed)
                 foreach (var h in pressed.components.OfType<EventSystems.IPointerClickHandler>().ToArray())
                     if (((Behaviour)h).isActiveAndEnabled) h.OnPointerClick(new EventSystems.PointerEventData(EventSystems.EventSystem.current));
             pressed = null;

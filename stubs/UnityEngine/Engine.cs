@@ -227,11 +227,12 @@ namespace UnityEngine
             Broadcast("OnApplicationFocus", !paused);
         }
 
-        /// <summary>OnApplicationQuit on every script, then every object is destroyed and the prefs are written.</summary>
+        /// <summary>OnApplicationQuit on every script, then the loaded scene's objects are destroyed, then the
+        /// kept ones (DontDestroyOnLoad), and the prefs are written.</summary>
         public static void Quit()
         {
             Broadcast("OnApplicationQuit");
-            foreach (var r in roots.ToArray()) DestroyNow(r);
+            foreach (var r in roots.OrderBy(r => r.keep).ToArray()) DestroyNow(r);
             PlayerPrefs.Save();
             QuitRequested = true;
         }
