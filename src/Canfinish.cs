@@ -47,7 +47,8 @@ public class Canfinish
 
 	/// <summary>
 	/// Narrows the candidate answers by the given words in order: a leading "-1" entry is skipped,
-	/// a mismatch drops the candidate. Returns true if any candidate remains.
+	/// a mismatch or a candidate with no word left drops the candidate. Returns true if any
+	/// candidate remains.
 	/// </summary>
 	public bool panduan(List<string> str)
 	{
@@ -59,12 +60,12 @@ public class Canfinish
 				// Walks backwards so RemoveAt does not shift candidates not yet checked.
 				for (int i = this.now.Count - 1; i >= 0; i--)
 				{
-					bool flag = this.now[i][0] == "-1";
+					bool flag = this.now[i].Count > 0 && this.now[i][0] == "-1";
 					if (flag)
 					{
 						this.now[i].RemoveAt(0);
 					}
-					bool flag2 = this.now[i][0] != name;
+					bool flag2 = this.now[i].Count == 0 || this.now[i][0] != name;
 					if (flag2)
 					{
 						this.now.RemoveAt(i);
