@@ -17,6 +17,8 @@ public class AD : MonoBehaviour
 
 	private bool _day20;
 
+	private bool _cbhooked;
+
 	/// <summary>
 	/// "hsales" gates ads: any value other than 2 shows AdMob banner and interstitial; only 0 also
 	/// hooks the Chartboost reward.
@@ -49,6 +51,7 @@ public class AD : MonoBehaviour
 		if (flag3)
 		{
 			Chartboost.didCompleteRewardedVideo = (Action<CBLocation, int>)Delegate.Combine(Chartboost.didCompleteRewardedVideo, new Action<CBLocation, int>(this.Chartboost_didCompleteRewardedVideo));
+			this._cbhooked = true;
 		}
 		// Both dates go through short-date strings so the day difference ignores time of day;
 		// "anzhuandate" must parse or Convert.ToDateTime throws.
@@ -161,12 +164,13 @@ public class AD : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Must mirror the subscriptions in Start; the Chartboost one used the same "hsales" == 0 test.
+	/// Must mirror the subscriptions in Start; the Chartboost one goes if Start added it, even when
+	/// "hsales" has changed since (ads removed by a purchase).
 	/// </summary>
 	private void OnDestroy()
 	{
 		Admob.Instance().interstitialEventHandler = (Admob.AdmobEventHandler)Delegate.Remove(Admob.Instance().interstitialEventHandler, new Admob.AdmobEventHandler(this.onInterstitialEvent));
-		bool flag = PlayerPrefs.GetInt("hsales") == 0;
+		bool flag = this._cbhooked;
 		if (flag)
 		{
 			Chartboost.didCompleteRewardedVideo = (Action<CBLocation, int>)Delegate.Remove(Chartboost.didCompleteRewardedVideo, new Action<CBLocation, int>(this.Chartboost_didCompleteRewardedVideo));

@@ -85,8 +85,8 @@ public class GameData : MonoBehaviour {
 		PlayerPrefs.SetInt("levelnum2",c);
 		
 		int d = PlayerPrefs.GetInt("finishnum3");
-		d = d / 40;
 		dingguan += d * 15;
+		d = d / 40;
 		if (d < 4) {
 			d =160;
 		}else{

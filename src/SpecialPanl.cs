@@ -16,7 +16,7 @@ public class SpecialPanl : MonoBehaviour
     public GameObject zhengPanel;
     public Sales _sales;
     Vector3 vec = new Vector3(1.05f,1.05f,1);
-    Vector2 vec1 = (Vector2)new Vector3(0.95f, 0.95f, 1);
+    Vector3 vec1 = new Vector3(0.95f, 0.95f, 1);
     string time;
     public static bool Spflag;
     /// <summary>

@@ -20,9 +20,11 @@ public class fingermove : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // No finger trail while the overlay panel is shown.
+        // No finger trail while the overlay panel is shown; one already playing stops.
         if (zhepanl.activeSelf)
         {
+          isplay = false;
+          lizi.Stop();
           return; }
 
         if (Input.touchCount == 1)
@@ -50,7 +52,7 @@ public class fingermove : MonoBehaviour
                 transform.position = position;
             }
 
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 isplay = false;
                 lizi.Stop();
