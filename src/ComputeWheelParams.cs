@@ -31,7 +31,7 @@ public class ComputeWheelParams
         p.speedupA = p.ComputeA(p.speedupT, p.speedupD);
         p.uniformV = p.speedupA * p.speedupT;
         p.uniformD = p.uniformV * p.uniformT;
-        p.slowdownA = -(p.speedupA / p.slowdownT);
+        p.slowdownA = -(p.uniformV / p.slowdownT);
         p.slowdownD = p.ComputeD(p.slowdownA, p.slowdownT, p.uniformV);
         p.totalD = -(p.speedupD + p.uniformD + p.slowdownD);
         p.totalT = p.speedupT + p.uniformT + p.slowdownT;

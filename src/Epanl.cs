@@ -67,7 +67,7 @@ public class Epanl : MonoBehaviour
 		}
 	}
 
-	private string ystr;
+	private Queue<string> ystr = new Queue<string>();
 	private LevelItem _levelItem;
 
 	public bool Showing;
@@ -96,7 +96,7 @@ public class Epanl : MonoBehaviour
 
 		if (back == 1)
 		{
-			ystr = str;
+			ystr.Enqueue(str);
 			int len = str.Length;
 			// The new word is recorded and saved at once, but its row only appears after a delay
 			// of 0.3 s plus 0.1 s per letter. A 5-letter word appears after 0.8 s.
@@ -117,7 +117,7 @@ public class Epanl : MonoBehaviour
 
 	private void yanchiset()
 	{
-		addT(ystr);
+		addT(ystr.Dequeue());
 	}
 
 	/// <summary>

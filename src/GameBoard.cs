@@ -47,6 +47,7 @@ public class GameBoard : MonoBehaviour
     private object metux = new object();
     private GameGridItem[,] _board;
     private List<Sequence> _lastPuzzleAniamtionSequences = new List<Sequence>();
+    private Dictionary<Transform, Sequence> _clickTutorialSequences = new Dictionary<Transform, Sequence>();
     public GameObject PrefabLastLetter;
     public Transform QuestionMarkSpawn;
     readonly Stack<UILetterFlag> _questionMaskStack = new Stack<UILetterFlag>();
@@ -428,10 +429,15 @@ public class GameBoard : MonoBehaviour
             {
                 var characterPosition = key.Key.GetCharPosition(i);
                 var item = GetGameGridItem(characterPosition);
-                DOTween.KillAll(item.transform);
+                DOTween.Kill(item.transform);
                 item.transform.localScale = Vector3.one;
             }
         }
+        foreach (var sequence in _clickTutorialSequences.Values)
+        {
+            sequence.Kill();
+        }
+        _clickTutorialSequences.Clear();
     }
 
     private void ShowPuzzleClickTutorial(PuzzleItem puzzleItem)
@@ -460,14 +466,20 @@ public class GameBoard : MonoBehaviour
 
     private void ShowScaleAniamtion(Transform targeTransform)
     {
-        // Kills tweens on this transform before starting so loops do not stack; the loop runs
-        // until killed, as HidePuzzleClickTutorial does.
+        // Kills tweens on this transform and its earlier loop before starting so loops do not
+        // stack; the loop runs until killed, as HidePuzzleClickTutorial does.
         DOTween.Kill(targeTransform);
+        Sequence oldSequence;
+        if (_clickTutorialSequences.TryGetValue(targeTransform, out oldSequence))
+        {
+            oldSequence.Kill();
+        }
         Vector3 oldScale = targeTransform.localScale;
         Sequence sequence = DOTween.Sequence();
         sequence.Append(targeTransform.DOScale(0.85f * Vector3.one, 1));
         sequence.Append(targeTransform.DOScale(oldScale, 1));
         sequence.SetLoops(-1, LoopType.Yoyo).Play();
+        _clickTutorialSequences[targeTransform] = sequence;
     }
 
     private void ShowShakeAnimation(Transform tran)

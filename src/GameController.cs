@@ -1511,10 +1511,8 @@ public class GameController : MonoBehaviour
         else if (_levelFinished)
         {
             this.LogWarning("_levelFinished");
-            // Reset so that a second pause after the level ends does not clear the data again. A
-            // later call with the flag false saves the board instead.
-            _levelFinished = false;
-
+            // The flag stays set until next() or initGame, so every pause after the level ends
+            // clears the data again rather than save the finished board.
             GameDataManager.Instance.ClearLastPlayData(this._levelItem.Language);
         }
         else

@@ -32,9 +32,9 @@ public class GameHelper : MonoBehaviour {
 	}
 	void Update(){
 		if (Input.GetMouseButtonDown (0)) {
-			// Stops any page slide in progress so a new drag starts from where the content
-			// currently sits.
-			rect.DOKill ();
+			// Completes any page slide in progress, so its buttons and page dot are set and a new
+			// drag starts from that page.
+			rect.DOKill (true);
 			sposx = Input.mousePosition.x;
 		}
 		if (Input.GetMouseButtonUp (0)) {
@@ -133,10 +133,9 @@ public class GameHelper : MonoBehaviour {
 			flag = true;
 			shou.DOLocalMove (new Vector3(0,150), 1, false).OnUpdate (() => {
 				var s=(int)shou.anchoredPosition.y;
-				// The two later steps never clear flag, so their set calls run on every frame past
-				// the threshold.
 				if(s>112){
 					if(flag){
+						flag=false;
 						Hbtn[2].set();
 						Hsx[1].set();
 						hx.setPoint(new Vector2(0,150));
@@ -151,6 +150,7 @@ public class GameHelper : MonoBehaviour {
 				var s=(int)shou.anchoredPosition.y;
 				if(s<-110){
 					if(flag){
+						flag=false;
 						Hbtn[3].set();
 						Hsx[2].set();
 						hx.gameObject.SetActive(false);

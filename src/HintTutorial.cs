@@ -18,6 +18,7 @@ public class HintTutorial : MonoBehaviour
     private Transform valuePanelParent;
     private bool sflag = true;
     private bool _clicked;
+    private Sequence myse;
 
     private GameHintBtn _gameHintBtn;
 
@@ -45,14 +46,15 @@ public class HintTutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Shakes the hint every 3 s until hints() clears sflag. Each shake is a new sequence.
+    /// Shakes the hint every 3 s until hints() clears sflag. Each shake is a new sequence, kept in
+    /// myse so that a shake still running ends before the hint goes back to its own parent.
     /// </summary>
     IEnumerator shake()
     {
         Vector3 v = Hint.localPosition;
         while (sflag)
         {
-            Sequence myse = DOTween.Sequence();
+            myse = DOTween.Sequence();
             myse.Append(Hint.DOLocalMoveX(v.x - 15, 0.15f));
             myse.Append(Hint.DOLocalMoveX(v.x + 15, 0.15f));
             myse.SetLoops(2, LoopType.Yoyo);
@@ -61,15 +63,15 @@ public class HintTutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// The button is disabled so the tutorial press cannot be repeated while the reward dialog
-    /// shows.
+    /// The button is disabled after hintend so the tutorial press cannot be repeated while the
+    /// reward dialog shows; guanbi enables it again.
     /// </summary>
     public void hints()
     {
         sflag = false;
+        hintend();
         Button Hbtn = Hint.GetComponent<Button>();
         Hbtn.interactable = false;
-        hintend();
     }
 
     /// <summary>
@@ -80,6 +82,7 @@ public class HintTutorial : MonoBehaviour
     {
         ValuePanl.SetParent(valuePanelParent);
         ValuePanl.SetAsFirstSibling();
+        myse.Kill(true);
         Hint.SetParent(hintButtonParent);
         Button Hbtn = Hint.GetComponent<Button>();
         Hbtn.interactable = true;
@@ -97,6 +100,7 @@ public class HintTutorial : MonoBehaviour
         IsShowing = false;
         ValuePanl.SetParent(valuePanelParent);
         ValuePanl.SetAsFirstSibling();
+        myse.Kill(true);
         Hint.SetParent(hintButtonParent);
         rewardTutorialDialog.SetActive(true);
         Button Hbtn = Hint.GetComponent<Button>();
@@ -119,6 +123,7 @@ public class HintTutorial : MonoBehaviour
 
     void guanbi()
     {
+        Hint.GetComponent<Button>().interactable = true;
         this.gameObject.SetActive(false);
         ShareClass.dialogBackground.SetActive(false);
     }

@@ -256,6 +256,7 @@ public class PauseAnds : MonoBehaviour
         Debug.Log("path:" + path);
         var jpgPath = path + "/unityWordFindScreenCapture.jpg";
         System.IO.File.WriteAllBytes(jpgPath, texture.EncodeToJPG());
+        Destroy(texture);
 
 
         // The banner is shown again before sharing starts, whether or not the share succeeds.

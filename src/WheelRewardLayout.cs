@@ -109,7 +109,7 @@ public class WheelRewardLayout : EasyMonoBehaviour
 			slowdownD);
 		wheelParams.baseD = wheelTf.localRotation.eulerAngles.z;
 
-		_bonusIndex = (speedupCell + uniformCell + slowdownCell) % count;
+		_bonusIndex = (_bonusIndex + speedupCell + uniformCell + slowdownCell) % count;
 
 		rotateTime = 0;
 

@@ -29,13 +29,14 @@ public class sline : MonoBehaviour
         gameObject.SetActive(true);
         if (yin != null)
         {
+            StopAllCoroutines();
             StartCoroutine(yinactor());
         }
     }
 
     /// <summary>
-    /// DOKill stops any running fade, so the 0.4 s fade in and 0.4 s fade out restart cleanly when
-    /// the line is moved again.
+    /// setPosition stops the earlier run and DOKill any running fade, so the 0.4 s fade in and
+    /// 0.4 s fade out restart cleanly when the line is moved again.
     /// </summary>
     IEnumerator yinactor()
     {

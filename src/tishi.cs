@@ -9,6 +9,7 @@ public class tishi : MonoBehaviour
     Text tex;
 
     CanvasGroup Cangroup;
+    Tween fade;
   public void oncomplete()
   {
       if (gameObject.activeSelf)
@@ -33,8 +34,13 @@ public class tishi : MonoBehaviour
     gameObject.SetActive(true);
     tex.text = LanguageService.Instance.GetStringByKey(str[type]);
     // The text stays for 1 second, fades over 0.5 seconds, then alpha is reset to 1 for the next
-    // message.
-    DOTween.To(() => Cangroup.alpha, x => Cangroup.alpha = x, 0f, 0.5f).OnComplete(() =>
+    // message. A new message ends the earlier fade and shows at full alpha.
+    if (fade != null)
+    {
+      fade.Kill();
+    }
+    Cangroup.alpha = 1;
+    fade = DOTween.To(() => Cangroup.alpha, x => Cangroup.alpha = x, 0f, 0.5f).OnComplete(() =>
     {
       gameObject.SetActive(false);
       Cangroup.alpha = 1;

@@ -220,4 +220,29 @@ public class WordCrossHintTests : GameTest
         Assert.Equal(205, CoinRecorder.coin);
         Assert.True(WordMeaningModel.Instance.IsWordMeaningOpened("TEA"));
     }
+
+    [Fact]
+    public void TutorialHintPressedMidShakeLeavesTheHintButtonInItsPlace()
+    {
+        Play(1);
+        var hint = Find<GameHintBtn>().transform;
+        Vector3 place = hint.localPosition;
+        Find<GameController>().hyd.transform.localPosition = new Vector3(200, 100);  // the overlay, as the scene places it
+        Run("press LetterBtn#1", "enter LetterBtn#0", "release", "frames 150");   // TE; the next shake at 3 s
+        Run("call GameController.OnHintBtnClick", "frames 120");                    // its hints() falls in that shake
+        Assert.Equal(place, hint.localPosition);
+    }
+
+    [Fact]
+    public void ClosingTheWordDefinitionTutorialLeavesOtherAnimationsRunning()
+    {
+        Play(6);                                                     // ESUOM: MOUSE opens the tutorial
+        const int E = 0, S = 1, U = 2, O = 3, M = 4;
+        Spell(M, O, U, S, E);
+        Run("call WordDefinationTutorialDialog.Close", "frames 30");
+        var pulse = Find<GameHintBtn>().yim;                         // the hint button's endless pulse
+        float alpha = pulse.color.a;
+        Run("frames 30");
+        Assert.NotEqual(alpha, pulse.color.a);
+    }
 }

@@ -200,4 +200,43 @@ public class WordCrossPlayTests : GameTest
         Assert.Contains("tishi/Text: Duplicate bonus words", Run("show"));
         Assert.Equal(1, Epanl.BounsWordNum);
     }
+
+    [Fact]
+    public void TwoBonusWordsFoundBeforeTheFirstRowShowsAreBothListedAndPaidOnce()
+    {
+        Run("call StartController.OnLevelTestButtonClick 1");        // level 2 RTEA: bonus TEA and EAT
+        PlayLatestLevel();
+        Run("press FillLetterTutorialDialog", "enter dismissObject", "release", "frames 60");
+        const int T2 = 1, E2 = 2, A2 = 3;
+        Run("press LetterBtn#" + T2, "enter LetterBtn#" + E2, "enter LetterBtn#" + A2, "release");
+        Spell(E2, A2, T2);
+        var listed = Run("call Epanl!.Show true", "frames 30", "show");
+        Assert.Contains("BonusWordFound(Clone)/BonusWordText: TEA", listed);
+        Assert.Single(listed.Split('\n'), l => l.EndsWith("BonusWordText: EAT"));
+        Assert.Equal(4, Find<Epanl>().GetTotalBonusCoins());
+    }
+
+    [Fact]
+    public void PausesAfterAWinKeepNoBoardOfTheWonLevel()
+    {
+        PlayLatestLevel();
+        Spell(T, E, A); Spell(E, A, T); Spell(A, T, E);
+        Run("frames 240");
+        Engine.Pause(true); Engine.Pause(false); Engine.Pause(true);
+        Assert.False(PlayerPrefs.HasKey("us_last_play_data"));
+    }
+
+    [Fact]
+    public void FlyingBonusShownAgainAfterHidingKeepsItsCellSize()
+    {
+        Run("call StartController.OnLevelTestButtonClick 3");      // level 4 "RHTAE": a ufo level
+        PlayLatestLevel();
+        Run("call FlyBonusTutorialDialog.RealCose");
+        var ufo = Find<wordScape.UI.Game.UIWordFlyBonus>();
+        Vector3 size = ufo.transform.localScale;
+        Assert.NotEqual(Vector3.one, size);
+        ufo.Hide();
+        ufo.Move(ufo.transform.position, false);
+        Assert.Equal(size, ufo.transform.localScale);
+    }
 }

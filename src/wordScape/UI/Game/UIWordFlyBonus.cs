@@ -6,6 +6,7 @@ namespace wordScape.UI.Game
     public class UIWordFlyBonus : MonoBehaviour
     {
         private Animator _animator;
+        private Vector3 _scale = Vector3.one;
 
         /// <summary>
         /// Loads the theme's prefab under parent and returns it scaled from size and placed at the
@@ -42,22 +43,22 @@ namespace wordScape.UI.Game
         public void Move(Vector3 wordSpacePosition, bool immediately)
         {
             // Zero scale is the hidden state set by Hide. Moving from hidden snaps into place and
-            // unhides, so it never flies from a stale position.
+            // unhides at the scale of the last SetSize, so it never flies from a stale position.
             if (transform.localScale == Vector3.zero)
             {
                 immediately = true;
-                transform.localScale = Vector3.one;
+                transform.localScale = _scale;
             }
 
+            // Kills any running move without completing it, so a snap stays where it is put and a
+            // new flight starts from the current spot and lasts 1 second.
+            transform.DOKill(false);
             if (immediately)
             {
                 transform.position = wordSpacePosition;
             }
             else
             {
-                // Kills any running move without completing it, so the new flight starts from the
-                // current spot and lasts 1 second.
-                transform.DOKill(false);
                 var target = new Vector3(wordSpacePosition.x, wordSpacePosition.y, wordSpacePosition.z);
                 _animator.SetTrigger("fly");
                 transform.DOMove(target, 1, false);
@@ -73,7 +74,7 @@ namespace wordScape.UI.Game
         {
             RectTransform rectTransform = GetComponent<RectTransform>();
             // Scale is width / 100, so a width of 100 gives scale 1 and a width of 150 gives 1.5.
-            rectTransform.localScale = Vector3.one * (vector2.x * 0.01f);
+            rectTransform.localScale = _scale = Vector3.one * (vector2.x * 0.01f);
         }
     }
 }
