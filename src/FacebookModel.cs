@@ -59,11 +59,11 @@ public class FacebookModel : SingletonMono<FacebookModel>
 		if (FB.IsLoggedIn) {
 			var aToken = AccessToken.CurrentAccessToken;
 			
-			if (logging || IsLogin) {
+			if (logging || GameDataManager.getInstance ().IsLogined ()) {
 				return;
 			}
 			
-			if (!IsLogin) {
+			if (!GameDataManager.getInstance ().IsLogined ()) {
 				LoginMyServer (aToken, loginAction);
 			}
 		} else {

@@ -90,10 +90,10 @@ public class NotificationModel : SingletonMono<NotificationModel>
     private static string RandomWords(string words_)
     {
         char[] words = words_.ToCharArray();
-        // Unity's int Range excludes its upper bound, so both indices are below Length - 1. The
+        // Unity's int Range excludes its upper bound, so both indices are below Length. The
         // two may also be equal, and then the letters come back unchanged.
-        int index1 = UnityEngine.Random.Range(0, words.Length - 1);
-        int index2 = UnityEngine.Random.Range(0, words.Length - 1);
+        int index1 = UnityEngine.Random.Range(0, words.Length);
+        int index2 = UnityEngine.Random.Range(0, words.Length);
         var val = words[index1];
         words[index1] = words[index2];
         words[index2] = val;
@@ -130,14 +130,16 @@ public class NotificationModel : SingletonMono<NotificationModel>
     {
         Debug.Log("Notify android");
         var timeInMilliseconds = (long)delay.TotalMilliseconds;
-        var androidJavaClass = new AndroidJavaClass(ANDROID_CLASS);
-       androidJavaClass.CallStatic(
-            "send",
-            id,
-            type,
-            message,
-            play,
-            timeInMilliseconds);
+        using (var androidJavaClass = new AndroidJavaClass(ANDROID_CLASS))
+        {
+            androidJavaClass.CallStatic(
+                "send",
+                id,
+                type,
+                message,
+                play,
+                timeInMilliseconds);
+        }
 
         Debug.Log("Notify android end");
     }

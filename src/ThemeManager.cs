@@ -40,8 +40,8 @@ public class ThemeManager
     }
 
     /// <summary>
-    /// Sends the theme to the Android notification plugin at most once per process, so later
-    /// changes within the same run are not passed on.
+    /// Sends the theme to the Android notification plugin once per process, and again when
+    /// SetCurrentTheme stores a new choice.
     /// </summary>
     public static void UpdateThemeForNotification(int theme)
     {
@@ -56,6 +56,7 @@ public class ThemeManager
     public static void SetCurrentTheme(Theme theme)
     {
         PlayerPrefs.SetInt(PlayPrefConstant.KEY_CURRENT_THEME, GetThemeIndex(theme));
+        hasUpdateThemeForNotification = false;
         UpdateThemeForNotification(theme == Theme.Dynamic ? 1 : 0);
         // The second call does nothing because the flag is already set after the first.
         UpdateThemeForNotification(theme == Theme.Dynamic ? 1 : 0);

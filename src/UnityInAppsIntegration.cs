@@ -102,6 +102,7 @@ public class UnityInAppsIntegration : MonoBehaviour, IStoreListener
 
     public void BuyWordScapeProductID(WordScapeProductType wordScapeProductType)
     {
+        buyid = (int)wordScapeProductType;
         var productId = wordScapeProductTypeDictionary[wordScapeProductType];
         try
         {
@@ -239,9 +240,10 @@ public class UnityInAppsIntegration : MonoBehaviour, IStoreListener
             Debug.Log(productId);
             if(!GameDataManager.getInstance().HasInAppPurchased()){
                 string achieveTime=GameDataManager.getInstance().GetFirstIn();
-                DateTime dt=Convert.ToDateTime(achieveTime);
+                DateTime dt;
+                bool isSuccess=DateTime.TryParse(achieveTime,out dt);
                 string curtime=(DateTime.Now).ToShortDateString();
-                TimeSpan ts=Convert.ToDateTime(curtime).Subtract(dt);
+                TimeSpan ts=isSuccess?Convert.ToDateTime(curtime).Subtract(dt):TimeSpan.Zero;
                 int day=ts.Days;
                 if(day>30){
                     day=31;
@@ -380,7 +382,7 @@ public class UnityInAppsIntegration : MonoBehaviour, IStoreListener
                 PlayerPrefs.SetInt("hsales", 2);
                 AD.ad.remove();
             }
-            if (this.buyid > 3)
+            if (this.buyid > 4)
             {  //kind of sale  LastChanceShop IapGuide 
                 Dictionary<string, string> dic = CommonUtil.getDictionary("item", this.buyid.ToString());
                 dic.Add("type", (type == 1) ? "1" : "0");

@@ -87,8 +87,8 @@ public class WaitForAds : MonoBehaviour
         if (isPaused)
         {
             // Coming back to the app after a pause shows an interstitial, except when the pause
-            // came from our own full-screen ad or a purchase flow; each flag is used up by one
-            // return.
+            // came from our own full-screen ad or a purchase flow, or the overlay still runs;
+            // each flag is used up by one return.
             if (hasFocus && !Singleton<GameDataManager>.getInstance().RemoveAd)
             {
                 if (AdShowing)
@@ -97,7 +97,7 @@ public class WaitForAds : MonoBehaviour
                 }else if (IAPing)
                 {
                     IAPing = false;
-                }else
+                }else if (!IsLoadingProgressShow)
                 {
                     Show();
                 }                

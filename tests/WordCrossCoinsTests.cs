@@ -165,6 +165,23 @@ public class WordCrossCoinsTests : GameTest
     }
 
     [Fact]
+    public void FirstPurchaseGivesItsCoinsWhenTheFirstLaunchDateWasWrittenInAnotherRegionsFormat()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Start();
+            PlayerPrefs.SetString(PlayPrefConstant.KEY_FIRST_IN, "28.11.2026");   // first launched with German dates
+            Run("call BillingDialog!.shangcbtn", "frames 30", "call BillingDialog.buyAction 2", "frames 30");
+            Pay("com.crazy.letter.wordfind.tie3");
+            Assert.Equal(1250, CoinRecorder.coin);
+            Assert.True(GameDataManager.getInstance().RemoveAd);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
     public void J20_SaleShowsOnTheHomeDuringTheTimedSaleAndInAGameAfterIt()
     {
         Start();                                                                 // the first check starts the timed sale

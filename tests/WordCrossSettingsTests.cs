@@ -103,6 +103,16 @@ public class WordCrossSettingsTests : GameTest
     }
 
     [Fact]
+    public void ThemeChosenInTheDialogReachesTheNotificationPlugin()
+    {
+        PlayLevel1();
+        Run("call PauseAnds.Opentn", "frames 30", "call PauseAnds.OnThemeBtnClick", "frames 30",
+            "call ThemeSelectDialog.OnSpaceThemeClick", "call ThemeSelectDialog.Dismiss", "frames 60");
+        Assert.Equal("com.zb.notificationview.FloatNotificationManager.setCurrentTheme(UnityEngine.AndroidJavaObject, 0)",
+            Device.Lines.Last(l => l.Contains(".setCurrentTheme(")));
+    }
+
+    [Fact]
     public void J26_LikeAppDialogAsksAtTheConfigsLevelsAndRatingPaysItsBonusOnce()
     {
         Start();
@@ -155,6 +165,24 @@ public class WordCrossSettingsTests : GameTest
             Run("call FBButton.OnFacebookBtnClick", "frames 60");
             Assert.Equal(3, GameDataManager.getInstance().GetLatestLevel());
             Assert.Equal(700, CoinRecorder.coin);                     // the stored 600 + its first login
+        }
+        finally { server.Kill(true); server.WaitForExit(); }
+    }
+
+    [Fact]
+    public void SignInAgainWhileTheSocialSessionIsOpenReachesTheServer()
+    {
+        Start();
+        Run("call FBButton.OnFacebookBtnClick", "frames 60");        // signed in, but no server answers
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(GameDataManager.getInstance().IsLogined());
+        var server = BootTests.StartServer(Path.Combine(SaveFolder, "server"));
+        try
+        {
+            Run("call FBButton.OnFacebookBtnClick", "frames 60");
+            Assert.Equal(FB.LocalUserId, GameDataManager.getInstance().GetLoginId());
+            Assert.Equal(600, CoinRecorder.coin);                     // 500 + the first login's 100
+            Assert.True(Find<FBButton>().GetComponent<UnityEngine.UI.Button>().interactable);
         }
         finally { server.Kill(true); server.WaitForExit(); }
     }

@@ -31,7 +31,7 @@ namespace valnoVex
         {
             get
             {
-                // Once any instance has been destroyed this stays true for the rest of the
+                // Once the kept copy has been destroyed this stays true for the rest of the
                 // process, so every later access returns null instead of building a new object.
                 if (applicationIsQuitting)
                 {
@@ -85,15 +85,18 @@ namespace valnoVex
         }
 
         /// <summary>
-        /// Any destroyed copy, including a duplicate removed in Awake, sets the quitting flag too,
-        /// after which Instance returns null.
+        /// Destroying the kept copy (or any copy while none is kept) sets the quitting flag, after
+        /// which Instance returns null. A duplicate removed in Awake leaves it unset.
         /// </summary>
         public void OnDestroy()
         {
 
 
             Debug.Log(GetType().Name + "onDestory");
-            applicationIsQuitting = true;
+            if (_instance == null || _instance == this)
+            {
+                applicationIsQuitting = true;
+            }
 
         }
 
