@@ -62,7 +62,7 @@ public class Freepanl : MonoBehaviour
     {
         if (n)
         {
-            obj.DOScale(Vector3.one, 0.3f);
+            transform.DOScale(Vector3.one, 0.3f);
         }
         else
         {

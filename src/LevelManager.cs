@@ -157,7 +157,7 @@ public class LevelManager : valnoVex.SingletonMono<LevelManager>
     public int GetPackLevelCount(int pack,out int startCount)
     {
         if (pack >= _packLevels.Count)
-            pack = 1;
+            pack = _packLevels.Count - 1;
         var level = _packLevels[pack];
 
 

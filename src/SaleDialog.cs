@@ -235,7 +235,7 @@ public class Special : MonoBehaviour
     private Coroutine countingCoroutine;
 
     Vector3 vec = new Vector3(1.05f, 1.05f, 1f);
-    Vector2 vec1 = new Vector3(0.95f, 0.95f, 1f);
+    Vector3 vec1 = new Vector3(0.95f, 0.95f, 1f);
 
     void Awake()
     {

@@ -64,7 +64,7 @@ public class StartController : MonoBehaviour
 			this.firstIn = true;
 			GameDataManager.getInstance().SetVersion(Application.version);
 			GameDataManager.getInstance().setNewBonusCoinStragdy();
-			GameDataManager.getInstance().SetFirstIn(DateTime.Now.ToShortDateString());
+			GameDataManager.getInstance().SetFirstIn(DateTime.Now.ToString("yyyy-MM-dd"));
 			GameDataManager.getInstance().SetCoins(GameStrady.getInstance().GetInitCoin());
 			this.coinRecorder.UpdateCoins();
 		}
@@ -187,14 +187,14 @@ public class StartController : MonoBehaviour
 		UnityEngine.Debug.Log("dailyRewardTime " + rewardTime);
 		if (string.IsNullOrEmpty(rewardTime))
 		{
-			GameDataManager.getInstance().SetDailyRewardTime(DateTime.Now.ToShortDateString());
+			GameDataManager.getInstance().SetDailyRewardTime(DateTime.Now.ToString("yyyy-MM-dd"));
 			showReward = true;
 		}
 		else
 		{
-			string today = DateTime.Now.ToShortDateString();
-			// Both dates use the short date string in the current culture, so only whole days are
-			// compared; a clock set back gives zero or fewer days and no reward.
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			// Dates are stored as yyyy-MM-dd, which reads the same in any culture, so only whole
+			// days are compared; a clock set back gives zero or fewer days and no reward.
 			DateTime lastTime = Convert.ToDateTime(rewardTime);
 			DateTime todayTime = Convert.ToDateTime(today);
 			int days = (todayTime - lastTime).Days;

@@ -34,8 +34,8 @@ public class TreeGrowth : MonoBehaviour
 	{
 		get
 		{
-			// Returns 0 for the last stages of the table.
-			if (TreeGrowth.Grownum < TreeGrowth.levelnum.Length - 2)
+			// Returns 0 for the last stage of the table.
+			if (TreeGrowth.Grownum < TreeGrowth.levelnum.Length - 1)
 			{
 				return TreeGrowth.levelnum[TreeGrowth.Grownum + 1] - TreeGrowth.levelnum[TreeGrowth.Grownum];
 			}
@@ -94,12 +94,12 @@ public class TreeGrowth : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the first index whose threshold exceeds num: num 8 gives 3. Returns 1 once num
-	/// reaches 16000.
+	/// Returns the first index whose threshold exceeds num: num 8 gives 3. Returns the last index
+	/// once num reaches 16000.
 	/// </summary>
 	private static int Grow()
 	{
-		int result = 1;
+		int result = TreeGrowth.levelnum.Length - 1;
 		for (int i = 0; i < TreeGrowth.levelnum.Length; i++)
 		{
 			if (TreeGrowth.num < TreeGrowth.levelnum[i])

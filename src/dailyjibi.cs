@@ -12,8 +12,7 @@ public class dailyjibi : MonoBehaviour
     public static bool flag = true;
 
     /// <summary>
-    /// Static registry of every started coin; entries are added in Start and never removed here, so
-    /// it also holds destroyed ones.
+    /// Static registry of every started coin; entries are added in Start and removed in OnDestroy.
     /// </summary>
     public static List<dailyjibi> jinbi = new List<dailyjibi>();
 
@@ -23,6 +22,11 @@ public class dailyjibi : MonoBehaviour
         var a = transform.GetComponent<dailyjibi>();
         jinbi.Add(a);
         StartCoroutine("zidong");
+    }
+
+    private void OnDestroy()
+    {
+        jinbi.Remove(this);
     }
 
     /// <summary>

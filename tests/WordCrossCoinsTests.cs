@@ -87,10 +87,28 @@ public class WordCrossCoinsTests : GameTest
         GameDataManager.getInstance().SetCoins(20);
         Restart();
         Relaunch();
-        Assert.Equal(DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("daily_reward_time"));
+        Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("daily_reward_time"));
         Run("call MultiplyWheel.OnStartClick", "frames 600", "call RewardConfirmDialog.OnButtonClick", "frames 120");
         Assert.Equal(45, CoinRecorder.coin);                                     // still under 120: the home's sale timer checks
         Assert.Empty(DialogManager.Instance.Dialogs);
+    }
+
+    [Fact]
+    public void DailyWheelAndFirstLaunchDatesReadTheSameAfterTheRegionChanges()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Start();
+            Run("call MultiplyWheel.CancelClose", "frames 30");
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Restart();
+            Relaunch();
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Empty(Engine.Errors);
+        Assert.Null(Find<MultiplyWheel>());                                      // still the same day
     }
 
     [Fact]
@@ -132,7 +150,13 @@ public class WordCrossCoinsTests : GameTest
     {
         StartWithSpin(0);
         PlayLevelTwo();
-        var offer = Run("call BillingDialog!.shangcbtn", "frames 30", "call BillingDialog.back", "frames 30", "show");
+        var log = new StringWriter();
+        var stderr = Console.Error;
+        Console.SetError(log);
+        try { Run("call BillingDialog!.shangcbtn", "frames 30", "call BillingDialog.back", "frames 30"); }
+        finally { Console.SetError(stderr); }
+        Assert.DoesNotContain("tween was killed", log.ToString());               // the panel's opening scale runs
+        var offer = Run("show");
         Assert.Null(Find<MultiplyWheel>());
         Assert.Contains("GameController/zhepanl/Freepanl(Clone)/RewardCoinsText: 25", offer);
 

@@ -146,6 +146,20 @@ public class WordCrossPlayTests : GameTest
     }
 
     [Fact]
+    public void TreeKeepsItsLastStagesAndTheBarCountsIntoTheLastOne()
+    {
+        Run("call StartController.OnLevelTestButtonClick 5998");    // 2 x 4 + 2 x 5994 = 11996 leaves
+        Restart();
+        Assert.Contains("TreeGrowProgress/sujdText: 2496/2500", Run("frames 120", "show"));
+        Run("call TreeGrowProgress.add 6", "frames 120");
+        Assert.Contains("TreeGrowProgress/sujdText: 2/4000", Run("show"));   // into the last stage, 12000-16000
+
+        Run("call StartController.OnLevelTestButtonClick 2002");    // 16000 leaves: the table's end
+        Restart();
+        Assert.Contains("TreeGrowProgress/sujdText: 4000/4000", Run("frames 120", "show"));
+    }
+
+    [Fact]
     public void J30_QuitMidLevelKeepsTheFoundWordsForTheNextStart()
     {
         PlayLatestLevel();

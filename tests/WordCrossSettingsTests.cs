@@ -196,6 +196,18 @@ public class WordCrossSettingsTests : GameTest
     }
 
     [Fact]
+    public void J31_AnOtherAppUpdateWithNoAppIdShowsNothingAndTheHomeGoesOn()
+    {
+        var config = JsonNode.Parse(File.ReadAllText(Path.Combine(Engine.ResourcesRoot, "wordScape/Config/cross_config.json")));
+        config["update"]["type"] = 4;                                  // its "anotherapp" is empty
+        File.WriteAllText(Path.Combine(SaveFolder, "cross_config"), config.ToJsonString());
+        Start();
+        var home = Run("show");
+        Assert.DoesNotContain("UpdateDialog", home);
+        Assert.Contains("MultiplyWheel", home);                         // the daily reward follows
+    }
+
+    [Fact]
     public void J32_PauseSchedulesTheRemindersAndTheNextStartCancelsThem()
     {
         Start();

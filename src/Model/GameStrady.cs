@@ -22,12 +22,12 @@ namespace Model
         /// that year; a session running past New Year keeps the old year's dates.
         /// </summary>
         private static DateTime Now = DateTime.Now;
-        private static DateTime usHolidayStart = new DateTime(Now.Year,12,23);
+        private static DateTime usHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year,12,23);
         /// <summary>
-        /// Runs from Dec 23 of the current year to the end of Jan 5 of the next. In early January
-        /// the window is for the coming winter, so Jan 1-5 of the current year fall outside it.
+        /// Runs from Dec 23 to the end of Jan 5 of the next year. In January the window is the
+        /// winter that has begun, so Jan 1-5 of the current year fall inside it.
         /// </summary>
-        private static DateTime usHolidayEnd = new DateTime(Now.Year + 1, 1, 5, 23, 59, 59);
+        private static DateTime usHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 5, 23, 59, 59);
         /// <summary>
         /// Contains() is an exact DateTime match, so these midnight dates only hit when the checked
         /// time is also midnight.
@@ -48,11 +48,11 @@ namespace Model
         private Dictionary<string, List<int>> _letterLeftCountMap;
 
         /// <summary>
-        /// Same one-year-ahead shape as the US window: Dec 31 through the end of Jan 2 of the
-        /// following year.
+        /// Same shape as the US window: Dec 31 through the end of Jan 2 of the following year, the
+        /// winter that has begun when in January.
         /// </summary>
-        private static DateTime deNewYearHolidayStart = new DateTime(Now.Year, 12, 31);
-        private static DateTime deNewYearHolidayEnd = new DateTime(Now.Year + 1, 1, 2, 23, 59, 59);
+        private static DateTime deNewYearHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year, 12, 31);
+        private static DateTime deNewYearHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 2, 23, 59, 59);
         private static List<DateTime> _deHolidayDateTimes = new List<DateTime>()
         {
             new DateTime(Now.Year, 5, 1),
@@ -76,8 +76,8 @@ namespace Model
             new DateTime(2020, 6, 1), //Pfingstmontag
         };
 
-        private static DateTime frNewYearHolidayStart = new DateTime(Now.Year, 12, 31);
-        private static DateTime frNewYearHolidayEnd = new DateTime(Now.Year + 1, 1, 2, 23, 59, 59);
+        private static DateTime frNewYearHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year, 12, 31);
+        private static DateTime frNewYearHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 2, 23, 59, 59);
         private static List<DateTime> _frHolidayDateTimes = new List<DateTime>()
         {
             new DateTime(Now.Year, 5, 1),

@@ -72,12 +72,13 @@ namespace Model{
 						});
 						break;
 					case 4:
-						// With an empty app id no dialog is shown, yet updateFinished stays false,
-						// so finishHandler is not called.
+						// With an empty app id no dialog is shown, so the flow goes on at once.
 						if (!(string.IsNullOrEmpty (updateBean.getAnotherapp ()))) {
 							ShowUpdateDialog (true, (bool yes) => {
 								CommonUtil.OpenAppInMarket (updateBean.getAnotherapp ());
 							});
+						} else {
+							updateFinished = true;
 						}
 						break;
 					}

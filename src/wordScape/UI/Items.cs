@@ -164,6 +164,10 @@ namespace wordScape.UI
 
 		private void Hide ()
 		{
+			if (countingCoroutine != null)
+			{
+				StopCoroutine (countingCoroutine);
+			}
 			transform.localScale = Vector3.zero; 
 		}
 	}
