@@ -36,6 +36,15 @@ public class WordCrossCoinsTests : GameTest
 
     void Relaunch() => Run("frames 120");
 
+    /// <summary>Runs body with the phone's region set to culture, then puts the test's own back.</summary>
+    static void InCulture(string culture, Action body)
+    {
+        var saved = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(culture);
+        try { body(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = saved; }
+    }
+
     /// <summary>Level 2 (free coins start past level 1); its fill-letter tutorial left open.</summary>
     void PlayLevelTwo() => Run("call StartController.OnLevelTestButtonClick 1", "call StartController.play", "frames 120");
 
@@ -96,17 +105,14 @@ public class WordCrossCoinsTests : GameTest
     [Fact]
     public void DailyWheelAndFirstLaunchDatesReadTheSameAfterTheRegionChanges()
     {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        try
+        InCulture("de-DE", () =>
         {
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Start();
             Run("call MultiplyWheel.CancelClose", "frames 30");
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             Restart();
             Relaunch();
-        }
-        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        });
         Assert.Empty(Engine.Errors);
         Assert.Null(Find<MultiplyWheel>());                                      // still the same day
     }
@@ -191,18 +197,15 @@ public class WordCrossCoinsTests : GameTest
     [Fact]
     public void FirstPurchaseGivesItsCoinsWhenTheFirstLaunchDateWasWrittenInAnotherRegionsFormat()
     {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        try
+        InCulture("en-US", () =>
         {
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             Start();
             PlayerPrefs.SetString(PlayPrefConstant.KEY_FIRST_IN, "28.11.2026");   // first launched with German dates
             Run("call BillingDialog!.shangcbtn", "frames 30", "call BillingDialog.buyAction 2", "frames 30");
             Pay("com.crazy.letter.wordfind.tie3");
             Assert.Equal(1250, CoinRecorder.coin);
             Assert.True(GameDataManager.getInstance().RemoveAd);
-        }
-        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        });
     }
 
     [Fact]

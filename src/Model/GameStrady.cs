@@ -22,12 +22,14 @@ namespace Model
         /// that year; a session running past New Year keeps the old year's dates.
         /// </summary>
         private static DateTime Now = DateTime.Now;
-        private static DateTime usHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year,12,23);
+        /// <summary>The year whose winter holidays are current: in January, the one before.</summary>
+        private static int winterYear = Now.Month == 1 ? Now.Year - 1 : Now.Year;
+        private static DateTime usHolidayStart = new DateTime(winterYear,12,23);
         /// <summary>
         /// Runs from Dec 23 to the end of Jan 5 of the next year. In January the window is the
         /// winter that has begun, so Jan 1-5 of the current year fall inside it.
         /// </summary>
-        private static DateTime usHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 5, 23, 59, 59);
+        private static DateTime usHolidayEnd = new DateTime(winterYear + 1, 1, 5, 23, 59, 59);
         /// <summary>
         /// Contains() is an exact DateTime match, so these midnight dates only hit when the checked
         /// time is also midnight.
@@ -51,8 +53,8 @@ namespace Model
         /// Same shape as the US window: Dec 31 through the end of Jan 2 of the following year, the
         /// winter that has begun when in January.
         /// </summary>
-        private static DateTime deNewYearHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year, 12, 31);
-        private static DateTime deNewYearHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 2, 23, 59, 59);
+        private static DateTime deNewYearHolidayStart = new DateTime(winterYear, 12, 31);
+        private static DateTime deNewYearHolidayEnd = new DateTime(winterYear + 1, 1, 2, 23, 59, 59);
         private static List<DateTime> _deHolidayDateTimes = new List<DateTime>()
         {
             new DateTime(Now.Year, 5, 1),
@@ -76,8 +78,8 @@ namespace Model
             new DateTime(2020, 6, 1), //Pfingstmontag
         };
 
-        private static DateTime frNewYearHolidayStart = new DateTime(Now.Month == 1 ? Now.Year - 1 : Now.Year, 12, 31);
-        private static DateTime frNewYearHolidayEnd = new DateTime(Now.Month == 1 ? Now.Year : Now.Year + 1, 1, 2, 23, 59, 59);
+        private static DateTime frNewYearHolidayStart = new DateTime(winterYear, 12, 31);
+        private static DateTime frNewYearHolidayEnd = new DateTime(winterYear + 1, 1, 2, 23, 59, 59);
         private static List<DateTime> _frHolidayDateTimes = new List<DateTime>()
         {
             new DateTime(Now.Year, 5, 1),
