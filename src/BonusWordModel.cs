@@ -17,19 +17,24 @@ public class BonusWordModel : Singleton<BonusWordModel>
     /// </summary>
     private HashSet<string> bonusWordToAddSet = new HashSet<string>();
     private bool _hasChanged;
+    /// <summary>
+    /// The language whose file bonusWordFound was read from, and where Save writes it.
+    /// </summary>
+    private LanguageType _languageType;
 
     protected override void init()
     {
         base.init();
         LoadBonusWordFound();
-        // Reloads the found set when the language changes, so lookups always match the current
-        // language file.
+        // Saves pending words to their own language's file and reloads the found set when the
+        // language changes, so lookups always match the current language file.
         LanguageDialog.OnLanguageChangeHandler += HandlerLanguageChanged;
     }
 
     private void LoadBonusWordFound()
     {
-        bonusWordFound = ReadBonusWordsFound(GameDataManager.getInstance().languageType);
+        _languageType = GameDataManager.getInstance().languageType;
+        bonusWordFound = ReadBonusWordsFound(_languageType);
         _hasChanged = false;
     }
 
@@ -78,6 +83,7 @@ public class BonusWordModel : Singleton<BonusWordModel>
     private void HandlerLanguageChanged(object sender, System.EventArgs args)
     {
         Debug.Log("HandlerLanguageChanged");
+        Save();
         LoadBonusWordFound();
     }
 
@@ -93,8 +99,7 @@ public class BonusWordModel : Singleton<BonusWordModel>
             bonusWordFound.Add(str);
         }
         bonusWordToAddSet.Clear();
-        var languageType = GameDataManager.getInstance().languageType;
-        var savePath = SavePath(languageType);
+        var savePath = SavePath(_languageType);
         // Rewrites the whole file with all found words, not just the new ones.
         File.WriteAllLines(savePath, bonusWordFound.ToArray());
         _hasChanged = false;

@@ -762,7 +762,10 @@ public class GameController : MonoBehaviour
         gameBoard.PuzzleItemClickAction = HandlePuzzleClick;
         //初始化字母背景
         InitLetters(_levelItem.words);
-        InitLastPlayData();
+        if (InitLastPlayData())
+        {
+            return;
+        }
         initSpecialWord();
 
         hintLetterSpecialEffect.GetComponent<HintLetterEffect>().size = gameBoard.getTextSize();
@@ -937,12 +940,12 @@ public class GameController : MonoBehaviour
             if (puzzleItem.IsFinished && ADManager.Instance.hascash && GameStrady.Instance.CanCompleteMeaningByWatchingVideo())
             {
                 CommonUtil.FlurryAndLog(true, "ShowVideoIconOnDefinitio");
-                purchaseAction();
                 String puzzleText = puzzleItem.GetText();
                 DialogManager.Instance.GetDialog<PurchaseDialog>().ShowByWatchingVideo(puzzleText, LanguageService.Instance.GetStringByKey("Do you want to know the word definition?"), () =>
                 {
                     ADManager.Instance.ShowRewardedVideo(() =>
                     {
+                        purchaseAction();
                         WordMeaningModel.Instance.AddWord(puzzleItem.puzzle);
                         Instantiate(wordDefinationDialogPrefab, dialogCanvas.transform).Show(puzzleItem.puzzle, puzzleText);
                     }, "definition");
@@ -951,10 +954,10 @@ public class GameController : MonoBehaviour
             else
             {
                 int coin = GameStrady.Instance.GetWordMeaningCoin(puzzleItem);
-                purchaseAction();
                 string puzzleText = puzzleItem.GetText();
                 DialogManager.Instance.GetDialog<PurchaseDialog>().Show(coin, puzzleText, LanguageService.Instance.GetStringByKey("Do you want to know the word definition?"), () =>
                 {
+                    purchaseAction();
                     TORVONO.FlurryAnalytics.Instance.LogEventWithParameters(puzzleItem.IsFinished ? "BuyDefinitionCompleted" : "BuyDefinitionUncompleted",
         CommonUtil.getDictionary("word", puzzleItem.puzzle));
                     WordMeaningModel.Instance.AddWord(puzzleItem.puzzle);
@@ -1209,9 +1212,10 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Restores any saved board for this level. When the save already counts as complete, the game
-    /// moves to the next level and reloads the scene rather than show a finished board.
+    /// moves to the next level and reloads the scene rather than show a finished board, and returns
+    /// true so that initGame stops there.
     /// </summary>
-    void InitLastPlayData()
+    bool InitLastPlayData()
     {
         GameDataManager.Instance.GetLastPlayData(ref _levelItem, true);
         // IsLevelCompleted checks every puzzle on its own, so a save whose puzzles are all found
@@ -1222,8 +1226,10 @@ public class GameController : MonoBehaviour
             ShareClass.Pack = LevelManager.Instance.GetPackByLevel(ShareClass.level);
             GameDataManager.Instance.SetLatestLevel(ShareClass.level);
             ThemeManager.LoadGameScene();
+            return true;
         }
         gameBoard.RestorePlayData(_levelItem.PuzzleItems);
+        return false;
     }
 
     private bool IsLevelCompleted()
