@@ -26,43 +26,37 @@ public class AD : MonoBehaviour
 	private void Start()
 	{
 		AD.ad = this;
-		bool flag = PlayerPrefs.GetInt("hsales") != 2;
-		if (flag)
+		if (PlayerPrefs.GetInt("hsales") != 2)
 		{
-			Admob admobInstance = Admob.Instance();
-			admobInstance.initAdmob("YOUR_ADMOB_BANNER_ID", "YOUR_ADMOB_INTERSTITIAL_ID");
+			Admob.Instance().initAdmob("YOUR_ADMOB_BANNER_ID", "YOUR_ADMOB_INTERSTITIAL_ID");
 			// Converts pixels to density-independent units (160 dpi baseline): 1080 px at 480 dpi
 			// gives 360 wide, so the banner height stays 50.
-			float num = Screen.dpi / 160f;
-			int num2 = 50;
-			int num3 = (int)((float)Screen.width / num);
-			bool flag2 = num3 > 800;
-			if (flag2)
+			float density = Screen.dpi / 160f;
+			int bannerHeight = 50;
+			int bannerWidth = (int)(Screen.width / density);
+			if (bannerWidth > 800)
 			{
-				num2 = 100;
+				bannerHeight = 100;
 			}
-			AdSize size = new AdSize(num3, num2);
+			AdSize size = new AdSize(bannerWidth, bannerHeight);
 			Admob.Instance().showBannerRelative(size, AdPosition.BOTTOM_CENTER, 0, "defaultBanner");
-			Admob eventSource = Admob.Instance();
-			eventSource.interstitialEventHandler = (Admob.AdmobEventHandler)Delegate.Combine(eventSource.interstitialEventHandler, new Admob.AdmobEventHandler(this.onInterstitialEvent));
+			Admob.Instance().interstitialEventHandler += this.onInterstitialEvent;
 			Admob.Instance().loadInterstitial();
 		}
-		bool flag3 = PlayerPrefs.GetInt("hsales") == 0;
-		if (flag3)
+		if (PlayerPrefs.GetInt("hsales") == 0)
 		{
-			Chartboost.didCompleteRewardedVideo = (Action<CBLocation, int>)Delegate.Combine(Chartboost.didCompleteRewardedVideo, new Action<CBLocation, int>(this.Chartboost_didCompleteRewardedVideo));
+			Chartboost.didCompleteRewardedVideo += this.Chartboost_didCompleteRewardedVideo;
 			this._cbhooked = true;
 		}
 		// Both dates go through short-date strings so the day difference ignores time of day;
 		// "anzhuandate" must parse or Convert.ToDateTime throws.
-		string a = DateTime.Now.ToShortDateString();
-		string @string = PlayerPrefs.GetString("anzhuandate");
-		DateTime time_start = Convert.ToDateTime(@string);
-		DateTime time_end = Convert.ToDateTime(a);
+		string today = DateTime.Now.ToShortDateString();
+		string installDate = PlayerPrefs.GetString("anzhuandate");
+		DateTime time_start = Convert.ToDateTime(installDate);
+		DateTime time_end = Convert.ToDateTime(today);
 		TimeSpan time_span = time_end - time_start;
 		this._day20 = false;
-		bool flag4 = time_span.Days > 20;
-		if (flag4)
+		if (time_span.Days > 20)
 		{
 			this._day20 = true;
 		}
@@ -74,14 +68,11 @@ public class AD : MonoBehaviour
 	/// </summary>
 	public void cache()
 	{
-		bool flag = this._day20 || PlayerPrefs.GetInt("Tosc") > 20 || PlayerPrefs.GetInt("Nohins") > 3;
-		if (flag)
+		if (this._day20 || PlayerPrefs.GetInt("Tosc") > 20 || PlayerPrefs.GetInt("Nohins") > 3)
 		{
-			bool flag2 = PlayerPrefs.GetInt("hsales") == 0;
-			if (flag2)
+			if (PlayerPrefs.GetInt("hsales") == 0)
 			{
-				bool flag3 = !Chartboost.hasRewardedVideo(CBLocation.Default);
-				if (flag3)
+				if (!Chartboost.hasRewardedVideo(CBLocation.Default))
 				{
 					Chartboost.cacheRewardedVideo(CBLocation.Default);
 				}
@@ -100,8 +91,7 @@ public class AD : MonoBehaviour
 	private void Chartboost_didCompleteRewardedVideo(CBLocation arg1, int arg2)
 	{
 		PlaySound.Psound.playsound(2);
-		bool flag = jinbi.single == null;
-		if (flag)
+		if (jinbi.single == null)
 		{
 			jinbi.addcoin(1);
 		}
@@ -109,8 +99,7 @@ public class AD : MonoBehaviour
 		{
 			jinbi.single.Setcoin(1);
 		}
-		string value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-		PlayerPrefs.SetString("sctime", value);
+		PlayerPrefs.SetString("sctime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 		Shangcheng.sc.free();
 		SingletonCrossSceneAutoCreate<FlurryAnalytics>.Instance.LogEventWithParameters("[Freehint]success", valnoVex.CommonUtil.getDictionary("scene", StartControl.scen));
         SingletonCrossSceneAutoCreate<FlurryAnalytics>.Instance.LogEvent("Video[Ads][Chartboost]YOUR_CHARTBOOST_APP_ID,YOUR_CHARTBOOST_APP_SIGNATURE");
@@ -122,23 +111,17 @@ public class AD : MonoBehaviour
 	/// </summary>
 	private void onInterstitialEvent(string eventName, string msg)
 	{
-		bool flag = eventName == AdmobEvent.onAdClosed;
-		if (flag)
+		if (eventName == AdmobEvent.onAdClosed)
 		{
             SingletonCrossSceneAutoCreate<FlurryAnalytics>.Instance.LogEvent("[Ads][Admob]YOUR_ADMOB_BANNER_ID,YOUR_ADMOB_INTERSTITIAL_ID");
-            GameControl gameControl = this.gam;
-			gameControl.Gktime = DateTime.Now;
+			this.gam.Gktime = DateTime.Now;
 			this.loadflag = false;
 			Admob.Instance().loadInterstitial();
 			this.gam.startsuccess();
 		}
-		else
+		else if (eventName == AdmobEvent.onAdLoaded)
 		{
-			bool flag2 = eventName == AdmobEvent.onAdLoaded;
-			if (flag2)
-			{
-				this.loadflag = true;
-			}
+			this.loadflag = true;
 		}
 	}
 
@@ -169,11 +152,10 @@ public class AD : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		Admob.Instance().interstitialEventHandler = (Admob.AdmobEventHandler)Delegate.Remove(Admob.Instance().interstitialEventHandler, new Admob.AdmobEventHandler(this.onInterstitialEvent));
-		bool flag = this._cbhooked;
-		if (flag)
+		Admob.Instance().interstitialEventHandler -= this.onInterstitialEvent;
+		if (this._cbhooked)
 		{
-			Chartboost.didCompleteRewardedVideo = (Action<CBLocation, int>)Delegate.Remove(Chartboost.didCompleteRewardedVideo, new Action<CBLocation, int>(this.Chartboost_didCompleteRewardedVideo));
+			Chartboost.didCompleteRewardedVideo -= this.Chartboost_didCompleteRewardedVideo;
 		}
 	}
 }

@@ -44,8 +44,7 @@ public class Ablock : MonoBehaviour
     public static bool m_sflag = false;
     private void Start()
 	{
-		bool flag = Ablock.gamecontrol == null;
-		if (flag)
+		if (Ablock.gamecontrol == null)
 		{
 			Ablock.gamecontrol = GameObject.Find("GameControl");
 			Ablock.zhepanl = Ablock.gamecontrol.GetComponent<GameControl>().zhepanl;
@@ -64,8 +63,7 @@ public class Ablock : MonoBehaviour
 	/// </summary>
 	private void OnMouseDown()
 	{
-		bool flag = Time.time > this.next;
-		if (flag)
+		if (Time.time > this.next)
 		{
 			Ablock.pressflag = true;
 			this.panduan();
@@ -83,69 +81,57 @@ public class Ablock : MonoBehaviour
     /// </summary>
     private void panduan()
     {
-        bool flag = !Ablock.pressflag || this.finish || Ablock.zhepanl.activeSelf || !Ablock.startflag;
-        if (!flag)
+        if (Ablock.pressflag && !this.finish && !Ablock.zhepanl.activeSelf && Ablock.startflag)
         {
             PlaySound.Psound.playsound(1);
             int count = Ablock.AblocKs.Count;
-            bool flag2 = false;
-            bool flag3 = count == 0;
-            if (flag3)
+            bool changed = false;
+            if (count == 0)
             {
                 this._image.sprite = this.image[1];
                 Ablock.AblocKs.Add(this);
-                flag2 = true;
+                changed = true;
             }
             else
             {
-                Ablock ablock = Ablock.AblocKs[count - 1];
-                bool flag4 = ablock == this;
-                if (!flag4)
+                Ablock last = Ablock.AblocKs[count - 1];
+                if (last != this)
                 {
-                    Vector2 position = ablock.position;
+                    Vector2 position = last.position;
                     // Re-entering the tile before the last one undoes the last step, so dragging
                     // back shortens the path.
-                    bool flag5 = count > 1 && Ablock.AblocKs[count - 2] == this;
-                    if (flag5)
+                    if (count > 1 && Ablock.AblocKs[count - 2] == this)
                     {
                         Ablock.AblocKs.RemoveAt(count - 1);
-                        ablock._image.sprite = this.image[0];
-                        ablock.Dropnum = 0;
-                        flag2 = true;
+                        last._image.sprite = this.image[0];
+                        last.Dropnum = 0;
+                        changed = true;
                     }
                     else
                     {
                         // Neighbour test: grid distance under 2 on both axes, so diagonals count.
                         // A tile already in the path is never added twice.
-                        bool flag6 = Mathf.Abs(position.x - this.position.x) < 2f && Mathf.Abs(position.y - this.position.y) < 2f;
-                        if (flag6)
+                        if (Mathf.Abs(position.x - this.position.x) < 2f && Mathf.Abs(position.y - this.position.y) < 2f)
                         {
-                            using (List<Ablock>.Enumerator enumerator = Ablock.AblocKs.GetEnumerator())
+                            foreach (Ablock selected in Ablock.AblocKs)
                             {
-                                while (enumerator.MoveNext())
+                                if (selected == this)
                                 {
-                                    Ablock ablock2 = enumerator.Current;
-                                    bool flag7 = ablock2 == this;
-                                    if (flag7)
-                                    {
-                                        return;
-                                    }
+                                    return;
                                 }
                             }
                             // -1 marks a selected tile so Drop skips it.
                             this.Dropnum = -1;
                             Ablock.AblocKs.Add(this);
                             this._image.sprite = this.image[1];
-                            flag2 = true;
+                            changed = true;
                         }
                     }
                 }
             }
-            bool flag8 = flag2;
-            if (flag8)
+            if (changed)
             {
-                GameControl component = Ablock.gamecontrol.GetComponent<GameControl>();
-                component.genxingText();
+                Ablock.gamecontrol.GetComponent<GameControl>().genxingText();
             }
         }
     }
@@ -161,14 +147,11 @@ public class Ablock : MonoBehaviour
 	/// </summary>
 	public void Drop(Vector2 _position)
 	{
-		bool flag = this.Dropnum == -1;
-		if (!flag)
+		if (this.Dropnum != -1)
 		{
-			bool flag2 = this.position.y < _position.y && this.position.x == _position.x;
-			if (flag2)
+			if (this.position.y < _position.y && this.position.x == _position.x)
 			{
-				bool flag3 = this.Dropnum == 0;
-				if (flag3)
+				if (this.Dropnum == 0)
 				{
 					Ablock.Drops.Add(this);
 				}
@@ -182,7 +165,7 @@ public class Ablock : MonoBehaviour
 	/// </summary>
 	public void Dropend()
 	{
-		this.position = new Vector2(this.position.x, this.position.y + (float)this.Dropnum);
+		this.position = new Vector2(this.position.x, this.position.y + this.Dropnum);
 		this.Dropnum = 0;
 	}
 
@@ -195,8 +178,7 @@ public class Ablock : MonoBehaviour
 	private IEnumerator lizi()
 	{
 		yield return new WaitForSeconds(0.5f);
-		bool m_sflag = Ablock.m_sflag;
-		if (m_sflag)
+		if (Ablock.m_sflag)
 		{
 			PlaySound.Psound.playsound(4);
 			Ablock.m_sflag = false;

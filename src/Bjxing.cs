@@ -29,11 +29,9 @@ public class Bjxing : MonoBehaviour
 		for (; ; )
 		{
 			this.speed = new Vector2(UnityEngine.Random.Range(-10f, 10f), UnityEngine.Random.Range(-20f, 20f));
-			bool flag = Mathf.Abs(this.speed.x) < 2f;
-			if (flag)
+			if (Mathf.Abs(this.speed.x) < 2f)
 			{
-				bool flag2 = this.speed.x < 0f;
-				if (flag2)
+				if (this.speed.x < 0f)
 				{
 					this.speed.x = -2f;
 				}
@@ -42,11 +40,9 @@ public class Bjxing : MonoBehaviour
 					this.speed.x = 2f;
 				}
 			}
-			bool flag3 = Mathf.Abs(this.speed.y) < 5f;
-			if (flag3)
+			if (Mathf.Abs(this.speed.y) < 5f)
 			{
-				bool flag4 = this.speed.y < 0f;
-				if (flag4)
+				if (this.speed.y < 0f)
 				{
 					this.speed.y = -5f;
 				}

@@ -17,19 +17,16 @@ public class Canfinish
 	/// </summary>
 	public void jieinit(int guan)
 	{
-		bool flag = guan < 200;
-		if (!flag)
+		if (guan >= 200)
 		{
-			bool flag2 = this.g != guan;
-			if (flag2)
+			if (this.g != guan)
 			{
 				this.g = guan;
-				string @string = PlayerPrefs.GetString("jie" + guan.ToString());
-				string[] collection = @string.Split(new char[]
+				string answers = PlayerPrefs.GetString("jie" + guan.ToString());
+				this.jie = new List<string>(answers.Split(new char[]
 				{
 					';'
-				});
-				this.jie = new List<string>(collection);
+				}));
 			}
 			this.now.Clear();
 			foreach (string item in this.jie)
@@ -52,34 +49,27 @@ public class Canfinish
 	/// </summary>
 	public bool panduan(List<string> str)
 	{
-		using (List<string>.Enumerator enumerator = str.GetEnumerator())
+		foreach (string name in str)
 		{
-			while (enumerator.MoveNext())
+			// Walks backwards so RemoveAt does not shift candidates not yet checked.
+			for (int i = this.now.Count - 1; i >= 0; i--)
 			{
-				string name = enumerator.Current;
-				// Walks backwards so RemoveAt does not shift candidates not yet checked.
-				for (int i = this.now.Count - 1; i >= 0; i--)
+				if (this.now[i].Count > 0 && this.now[i][0] == "-1")
 				{
-					bool flag = this.now[i].Count > 0 && this.now[i][0] == "-1";
-					if (flag)
-					{
-						this.now[i].RemoveAt(0);
-					}
-					bool flag2 = this.now[i].Count == 0 || this.now[i][0] != name;
-					if (flag2)
-					{
-						this.now.RemoveAt(i);
-					}
-					else
-					{
-						this.now[i].RemoveAt(0);
-                    }
+					this.now[i].RemoveAt(0);
+				}
+				if (this.now[i].Count == 0 || this.now[i][0] != name)
+				{
+					this.now.RemoveAt(i);
+				}
+				else
+				{
+					this.now[i].RemoveAt(0);
 				}
 			}
 		}
-		bool flag3 = this.now.Count <= 0;
 		bool result;
-		if (flag3)
+		if (this.now.Count <= 0)
 		{
 			result = false;
 		}

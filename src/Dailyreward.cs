@@ -31,8 +31,7 @@ public class Dailyreward : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		bool flag = PlayerPrefs.GetFloat("lbanben") == 2.15f;
-		if (flag)
+		if (PlayerPrefs.GetFloat("lbanben") == 2.15f)
 		{
 			this.num = new int[]
 			{
@@ -77,9 +76,8 @@ public class Dailyreward : MonoBehaviour
 	/// </summary>
 	public static bool rewardf()
 	{
-		bool flag = !PlayerPrefs.HasKey("date");
 		bool result;
-		if (flag)
+		if (!PlayerPrefs.HasKey("date"))
 		{
 			PlayerPrefs.SetString("date", DateTime.Now.ToShortDateString());
 			PlayerPrefs.SetInt("signNum", 0);
@@ -89,24 +87,21 @@ public class Dailyreward : MonoBehaviour
 		else
 		{
 			Dailyreward.n = PlayerPrefs.GetInt("signNum");
-			string a = DateTime.Now.ToShortDateString();
-			string @string = PlayerPrefs.GetString("date");
-			DateTime time_start = Convert.ToDateTime(@string);
-			DateTime time_end = Convert.ToDateTime(a);
+			string today = DateTime.Now.ToShortDateString();
+			string lastDate = PlayerPrefs.GetString("date");
+			DateTime time_start = Convert.ToDateTime(lastDate);
+			DateTime time_end = Convert.ToDateTime(today);
 			TimeSpan time_span = time_end - time_start;
-			bool flag2 = time_span.Days == 0;
-			if (flag2)
+			if (time_span.Days == 0)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag3 = time_span.Days == 1;
-				if (flag3)
+				if (time_span.Days == 1)
 				{
 					Dailyreward.n++;
-					bool flag4 = Dailyreward.n == 7;
-					if (flag4)
+					if (Dailyreward.n == 7)
 					{
 						Dailyreward.n = 0;
 					}
@@ -117,7 +112,7 @@ public class Dailyreward : MonoBehaviour
 					Dailyreward.n = 0;
 					PlayerPrefs.SetInt("signNum", Dailyreward.n);
 				}
-				PlayerPrefs.SetString("date", a);
+				PlayerPrefs.SetString("date", today);
 				result = true;
 			}
 		}
@@ -126,8 +121,7 @@ public class Dailyreward : MonoBehaviour
 
 	public void Doaction(bool flag)
 	{
-		bool flag2 = flag;
-		if (flag2)
+		if (flag)
 		{
 			base.transform.DOScale(Vector3.one, 0.3f);
 		}
