@@ -173,7 +173,6 @@ public class GameControl : MonoBehaviour {
     /// the success screen starts from its close callback instead of here.
     /// </summary>
     public void guangao() {
-        TimeSpan timeDifference = DateTime.Now - Gktime;
         if(PlayerPrefs.GetInt("hsales")<2 && guan > 20 && guan != 30 && guan != 210 && guan != 230)
         {
             if (AD.ad.loadflag)
@@ -446,7 +445,7 @@ public class GameControl : MonoBehaviour {
 	}
 	private int valuenum;
 	private void ValueCreat(Vector2 _position,float _size){
-		Transform val = Instantiate (ValueImage) as Transform;
+		Transform val = Instantiate (ValueImage);
 		val.SetParent (GamePanel);
 		val.localScale = Vector3.one;
 		ValueObj obj = val.GetComponent<ValueObj> ();
@@ -586,7 +585,7 @@ public class GameControl : MonoBehaviour {
             char[] value = linec[i].ToCharArray();
             for (int j = 0; j < linenum; j++) {
                 x = 0.5f * size + j * size - 0.5f * Gsize + j / 20f * size;
-                Transform binTra = Instantiate(AblockTra) as Transform;
+                Transform binTra = Instantiate(AblockTra);
                 Ablock Ab = binTra.GetComponent<Ablock>();
                 binTra.SetParent(GamePanel);
                 Ab.Rt.anchoredPosition = new Vector2(x, y);
@@ -805,7 +804,7 @@ public class GameControl : MonoBehaviour {
     private void zhengque(int num){
 		SSIndex++;//叶子在进行排序变换
 		Ablock.m_sflag = true;
-		List<int> num2 = new List<int> ();
+		List<int> usedKeys = new List<int> ();
 		for (int i = 0; i < Ablock.AblocKs.Count; i++) {
 			Vector3 Vecpoint = Valueobj [num + i].Rt.position;
 			Ablock ab = Ablock.AblocKs [i];
@@ -816,7 +815,7 @@ public class GameControl : MonoBehaviour {
             ab.transform.DOMove (Vecpoint, 0.5f);
 			ab.transform.DOScale (new Vector3(Vsize / size, Vsize / size, 0), 0.5f);
 			ab.kaisLiz ();
-			num2.Add (((int)ab.position.x + (int)ab.position.y*linenum));
+			usedKeys.Add (((int)ab.position.x + (int)ab.position.y*linenum));
 			C_Value [num + i] =  ab.value.ToString ();
 			// Raised before this block is unsubscribed, so the remaining blocks can compute their
 			// Dropnum.
@@ -830,9 +829,8 @@ public class GameControl : MonoBehaviour {
 		if (Ablock.Drops.Count > 0) {
 			for (int i = 0; i < Ablock.Drops.Count; i++) {
 				Ablock _ab = Ablock.Drops [i];
-				int num3 = _ab.Dropnum;
 				// Each cell of fall is one block plus its 1/20 gap, so 1.05·size.
-				_ab.transform.DOLocalMoveY (-num3 * (1.05f * size), 0.5f).SetRelative ();
+				_ab.transform.DOLocalMoveY (-_ab.Dropnum * (1.05f * size), 0.5f).SetRelative ();
 				_ab.Dropend ();			
 			}
 			Ablock.Drops.Clear ();
@@ -846,7 +844,7 @@ public class GameControl : MonoBehaviour {
             Invoke("Success",1);
 
         } else if (guan > 199 && !tishiflag) {
-			bool sy = ist.panduan (num2);
+			bool sy = ist.panduan (usedKeys);
 			if (!sy) {
 				tishitext.SetActive (true);
                 FlurryAnalytics.Instance.LogEventWithParameters("[Game]Stuck", getLogLevelDictionary());
@@ -949,7 +947,7 @@ public class GameControl : MonoBehaviour {
         // The coin is taken before the animation, so leaving mid-flight still costs it.
         jinbi.single.Setcoin (-1);
         FlurryAnalytics.Instance.LogEventWithParameters("[Game]Hint",getLogLevelDictionary());
-        Transform hm = Instantiate (hintM) as Transform;
+        Transform hm = Instantiate (hintM);
 		hm.parent = hintbtn.transform;
 		hm.localScale = Vector2.one;
 		hm.GetComponent<RectTransform> ().anchoredPosition = Vector2.zero;
@@ -973,7 +971,7 @@ public class GameControl : MonoBehaviour {
 			if (time == 1) {
 				Destroy (hm.gameObject);
 				Valueobj [n].text.DOFade(1, 0.6f);
-				Transform pgv = Instantiate (pg) as Transform;
+				Transform pgv = Instantiate (pg);
 				pgv.parent = Valueobj [n].transform;
 				pgv.position = Vp;
 				pgv.localScale = Vector2.one;
@@ -1058,7 +1056,7 @@ public class GameControl : MonoBehaviour {
 		for (int i = 0; i < addnum; i++) {		
 			float _y = (float)Math.Sin (b / 180f * Math.PI) * 1000 + 123f;//垂直坐标=y坐标*体长
 			float _x = (float)Math.Cos (b / 180f * Math.PI) * 1000;//水平坐标=x坐标*体长+横坐标
-			Transform sy = Instantiate (shuye) as Transform;
+			Transform sy = Instantiate (shuye);
 			sy.SetParent (finishPanl.transform);
 			sy.SetAsFirstSibling ();
 			sy.localScale = Vector2.one;

@@ -9,7 +9,7 @@ public class Isstuck{
 	private int[] stept;
 	private int len;
 	private int level;
-	private bool flag;
+	private bool found;
 	public Dictionary<int, char> Value = new Dictionary<int,char>();
 	public Isstuck(int n){
 		level = n;
@@ -46,13 +46,13 @@ public class Isstuck{
 			Value.Remove(li[i]);
 		}
 		gxGame ();
-		flag = false;
+		found = false;
 		for (int i=0; i<word.Length; i++) {
 			if (word[i]==string.Empty){
 				continue;
 			}
 			getword(word[i]);
-			if(flag){
+			if(found){
 				return true;
 			}
 		}
@@ -73,7 +73,7 @@ public class Isstuck{
 	}
 	private void getchar(int k, int n, char[] Cstr){
 		if ((n + 1) == Cstr.Length) {
-			flag = true;
+			found = true;
 			return;
 		}
 		int k1,k2;

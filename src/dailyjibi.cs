@@ -19,8 +19,7 @@ public class dailyjibi : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        var a = transform.GetComponent<dailyjibi>();
-        jinbi.Add(a);
+        jinbi.Add(transform.GetComponent<dailyjibi>());
         StartCoroutine("zidong");
     }
 
@@ -35,11 +34,11 @@ public class dailyjibi : MonoBehaviour
     /// </summary>
     public static void dong()
     {
-        foreach (var dailyjibi in jinbi)
+        foreach (var coin in jinbi)
         {
-            dailyjibi.td();
-            dailyjibi.StopCoroutine("zidong");
-            dailyjibi.td();
+            coin.td();
+            coin.StopCoroutine("zidong");
+            coin.td();
         }
     }
 
