@@ -124,15 +124,15 @@ public class GameController : MonoBehaviour
             ShareClass.level = GameDataManager.Instance.GetLatestLevel();
             ShareClass.Pack = LevelManager.Instance.GetPackByLevel(ShareClass.level);
         }
-        int num1 = 0;
+        int part = 0;
         // Levels up to 94 go in analytics group "part0". After that each 100 levels adds one
         // group. For example, level 95 gives part1 and level 194 gives part2.
         if (ShareClass.level > 94)
         {
-            num1 = 1 + (ShareClass.level - 94) / 100;
+            part = 1 + (ShareClass.level - 94) / 100;
         }
         flurrDic.Clear();
-        flurrkey = "part" + num1;
+        flurrkey = "part" + part;
         flurrDic.Add(flurrkey, "0");
         initNum();
         initGame();
@@ -382,8 +382,7 @@ public class GameController : MonoBehaviour
         if (stayflag == true)
         {
             TimeSpan tst = DateTime.Now - Movetime;
-            double a = tst.TotalMinutes;
-            if (a > 2)
+            if (tst.TotalMinutes > 2)
             {
                 stayflag = false;
             }
@@ -476,7 +475,6 @@ public class GameController : MonoBehaviour
         {
             TORVONO.FlurryAnalytics.Instance.LogEventWithParameters("ShowSkipLevel", CommonUtil.getDictionary("level", _levelItem.order.ToString()));
             PurchaseDialog dialog = DialogManager.Instance.GetDialog<PurchaseDialog>();
-            int coin = price;
             string title = LanguageService.Instance.GetStringByKey("title_skip_level");
             string message = LanguageService.Instance.GetStringByKey("msg_skip_level");
             Action action = () =>
@@ -493,7 +491,7 @@ public class GameController : MonoBehaviour
                 }
                 next();
             };
-            dialog.Show(coin, title, message, action, () =>
+            dialog.Show(price, title, message, action, () =>
             {
                 BillingDialog.single.Show(true);
             });
@@ -656,10 +654,10 @@ public class GameController : MonoBehaviour
         {
             // Average wrong tries per word, rounded. For example, 7 errors over 4 words gives 7/4
             // = 1.75, which rounds to 2.
-            int avg = Mathf.RoundToInt((float)_connectWordErrorCount / (float)_levelItem.PuzzleItems.Count);
+            int avg = Mathf.RoundToInt((float)_connectWordErrorCount / _levelItem.PuzzleItems.Count);
             CommonUtil.FlurryAndLog(true, "TryMultiTimes", "times", avg.ToString());
 
-            if ((LanguageType)GameDataManager.Instance.languageType == LanguageType.US && ShareClass.level <= 150)
+            if (GameDataManager.Instance.languageType == LanguageType.US && ShareClass.level <= 150)
             {
                 CommonUtil.FlurryAndLog(true, "BonusWordFind", ShareClass.level.ToString(), _levelItem.finishedBonusWords.Count.ToString());
             }
@@ -1330,7 +1328,7 @@ public class GameController : MonoBehaviour
 
     void success()
     {
-        if (ShareClass.level <= 150 && (LanguageType)GameDataManager.Instance.languageType == LanguageType.US)
+        if (ShareClass.level <= 150 && GameDataManager.Instance.languageType == LanguageType.US)
         {
             CommonUtil.FlurryAndLog(true, "UseHintTimesPerLevel", ShareClass.level.ToString(), GameDataManager.Instance.GetCurrentLevelUsedHintCount().ToString());
         }
@@ -1534,8 +1532,7 @@ public class GameController : MonoBehaviour
             TimeSpan tst = DateTime.Now - FtimeN;
             int a = (int)tst.TotalMinutes;
             Dictionary<string, string> clv = new Dictionary<string, string>();
-            string coinTag = string.Empty;
-            coinTag = flurrDic[flurrkey] + "-" + a.ToString();
+            string coinTag = flurrDic[flurrkey] + "-" + a.ToString();
             clv.Add(flurrkey, coinTag);
             TORVONO.FlurryAnalytics.Instance.LogEventWithParameters("wordscape_[Level]stay", clv);
         }

@@ -157,8 +157,8 @@ public class GameHintBtn : MonoBehaviour
     System.Collections.IEnumerator HintSaleCorutine(Vector3 startPosition, float time, bool sound = true)
     {
         yield return new WaitForSeconds(time);
-        GameObject hintSaleGameObject = (GameObject)Resources.Load("wordScape/Prefabs/HintSaleImage"); ;
-        Transform tran = (GameObject.Instantiate(hintSaleGameObject, GameObject.Find("Canvas").transform,false)as GameObject).transform;
+        GameObject hintSaleGameObject = (GameObject)Resources.Load("wordScape/Prefabs/HintSaleImage");
+        Transform tran = GameObject.Instantiate(hintSaleGameObject, GameObject.Find("Canvas").transform,false).transform;
         tran.position = startPosition;
         ArcMove arcMove = tran.GetComponent<ArcMove>();
         arcMove.start = tran.position;

@@ -31,7 +31,7 @@ public class Hxuxian : MonoBehaviour
         Vector2 vec1 = cancao.anchoredPosition;
         Vector2 vec2 = mRec.anchoredPosition;
         Vector2 offset = vec1 - vec2;
-        float angle = Mathf.Atan2(offset.y , offset.x) * 180 *1f / 3.1415927f;
+        float angle = Mathf.Atan2(offset.y , offset.x) * 180 / Mathf.PI;
         float dis = Mathf.Sqrt(offset.y * offset.y + offset.x * offset.x);
         mRec.sizeDelta = new Vector2(dis, mRec.sizeDelta.y);
         transform.rotation = Quaternion.Euler(0,0,angle);

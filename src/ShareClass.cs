@@ -101,8 +101,6 @@ using valnoVex;
                 "App Version:{6}"
             , sFacebookId, sDeviceSystemVersion, sDeviceName, sScreenSize,sLanguageId,iLevel,sAppVersion);
 
-        string description = sDescription;
-
-        RtUtil.mailUs("Game Support", description);
+        RtUtil.mailUs("Game Support", sDescription);
         }
     }

@@ -35,10 +35,10 @@ public class WordDefinationPurchaseDialog : Dialog
         // The root is scaled to zero at once, so the 0.3 second shrink of Content is not visible;
         // the object is destroyed when it ends.
         gameObject.transform.localScale = Vector3.zero;
-        Content.DOScale(0f, 0.3f).OnComplete((TweenCallback) (() =>
+        Content.DOScale(0f, 0.3f).OnComplete(() =>
         {
             Destroy(gameObject);
-        }));
+        });
     }
 
     public void OkBtnClick()

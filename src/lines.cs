@@ -59,7 +59,7 @@ public class lines : MonoBehaviour
         else
         {
             // Sibling index 1 keeps new lines just above the first child of this panel.
-            Transform T = GameObject.Instantiate(sline, this.transform, false) as Transform;
+            Transform T = GameObject.Instantiate(sline, this.transform, false);
             T.SetSiblingIndex(1);
             temp = T.GetComponent<sline>();
         }

@@ -22,7 +22,7 @@ public class sline : MonoBehaviour
     {
         Vector2 offset = f - s;
         mRec.anchoredPosition = s;
-        float angle = Mathf.Atan2(offset.y, offset.x) * 180 * 1f / 3.1415927f;//注意：原点O
+        float angle = Mathf.Atan2(offset.y, offset.x) * 180 / Mathf.PI;//注意：原点O
         float dis = Mathf.Sqrt(offset.y * offset.y + offset.x * offset.x);
         mRec.sizeDelta = new Vector2(dis, mRec.sizeDelta.y);
         transform.rotation = Quaternion.Euler(0, 0, angle);

@@ -26,7 +26,7 @@ public class valueKeyarry : MonoBehaviour {
         Valuebtn temp;
         if (Valuelist.Count == 0)
         {
-            Transform T = GameObject.Instantiate(Valuebtn) as Transform;
+            Transform T = GameObject.Instantiate(Valuebtn);
             T.SetParent(valuePanl);
             T.localScale = Vector2.one;
             temp = T.GetComponent<Valuebtn>();
@@ -49,7 +49,7 @@ public class valueKeyarry : MonoBehaviour {
         LetterBtn temp;
         if (keylist.Count == 0)
         {
-            Transform T = GameObject.Instantiate(Keybtn) as Transform;
+            Transform T = GameObject.Instantiate(Keybtn);
             T.SetParent(keyPanl);
             T.localScale = Vector2.one;
             temp = T.GetComponent<LetterBtn>();

@@ -12,7 +12,7 @@ public class xsText : MonoBehaviour
 
   public Text text;
   public Transform Game;
-  private RectTransform _displayYexyRectTransform;
+  private RectTransform _displayTextRectTransform;
   private List<Text> now = new List<Text>();
   private readonly List<Text> _backUpTexts = new List<Text>();
 
@@ -28,7 +28,7 @@ public class xsText : MonoBehaviour
 
   void Start()
   {
-      _displayYexyRectTransform = text.GetComponent<RectTransform>();
+      _displayTextRectTransform = text.GetComponent<RectTransform>();
   }
 
   private static readonly int singleTextWidth = 53;
@@ -47,7 +47,7 @@ public class xsText : MonoBehaviour
     text.text = str;
 
       _displayTextWidth = str.Length*singleTextWidth;
-      _displayYexyRectTransform.sizeDelta = new Vector2(_displayTextWidth, _displayYexyRectTransform.sizeDelta.y);
+      _displayTextRectTransform.sizeDelta = new Vector2(_displayTextWidth, _displayTextRectTransform.sizeDelta.y);
       // Box width is its height plus 53 per letter; with height 80 and 4 letters that is 80 + 212
       // = 292.
       rect.sizeDelta = new Vector2(rect.sizeDelta.y + _displayTextWidth, rect.sizeDelta.y);
@@ -206,7 +206,7 @@ public class xsText : MonoBehaviour
     char[] value = str.ToCharArray();
     int valueLenth = value.Length;
     // The first letter's x offset centres the word: for 5 letters it is -(4/2)*53 = -106.
-    float ax = -(valueLenth - 1) / (float)2 * 53;
+    float ax = -(valueLenth - 1) / 2f * singleTextWidth;
     int y = 0;
     Vector3 pos;
     // Vector3.one marks that no base position has been cached yet; the first build stores the
@@ -227,11 +227,11 @@ public class xsText : MonoBehaviour
       pos = lp;
       // The loop adds 53 before placing each letter, so starting at ax + 53 puts the first letter
       // at lp + ax + 106 on later builds.
-      pos.x += (ax )+ 53;
+      pos.x += (ax )+ singleTextWidth;
     }
     for (int i = y; i < valueLenth; i++){
         Text letter = get();
-        pos.x += 53;
+        pos.x += singleTextWidth;
         letter.transform.localPosition = pos;
         letter.text = value[i].ToString();
         now.Add(letter);
