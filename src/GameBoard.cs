@@ -44,7 +44,7 @@ public class GameBoard : MonoBehaviour
     private RectTransform _rectTransform;
     public EventHandler<SpecialWordEventArgs> SpecialHandler;
     public Action<PuzzleItem> PuzzleItemClickAction;
-    private object metux = new object();
+    private object mutex = new object();
     private GameGridItem[,] _board;
     private List<Sequence> _lastPuzzleAniamtionSequences = new List<Sequence>();
     private Dictionary<Transform, Sequence> _clickTutorialSequences = new Dictionary<Transform, Sequence>();
@@ -75,7 +75,7 @@ public class GameBoard : MonoBehaviour
 
     private void OnSpecialLetterShowed(object sender, CharTypeFoundArgs args)
     {
-        lock (metux)
+        lock (mutex)
         {
             switch (args.charType)
             {
@@ -108,7 +108,7 @@ public class GameBoard : MonoBehaviour
     public void OnGameGridItemClick(object sender, CharClickEventArgs arg)
     {
 
-        lock (metux)
+        lock (mutex)
         {
 
             // Finds the puzzle that contains the tapped cell and its letter. Where a cell is
@@ -385,7 +385,7 @@ public class GameBoard : MonoBehaviour
 
     private void UpdatePuzzleHintCount()
     {
-        lock (metux)
+        lock (mutex)
         {
             foreach (var kv in _dictionary)
             {
@@ -629,7 +629,7 @@ public class GameBoard : MonoBehaviour
     public void SetMode(GameBoardMode mode)
     {
         mGameBoardMode = mode;
-        // The cell chosen before is unmarked on every mode change; only opening mode forgets it.
+        // The cell chosen before is unmarked on every mode change; only default mode forgets it.
         if (selectingGridItem != null)
         {
             selectingGridItem.SetMaskType(GameGridItemMaskType.NO_MASK);

@@ -65,10 +65,9 @@ public class WordMeaningModel : Singleton<WordMeaningModel>
 		if (string.IsNullOrEmpty (word)) {
 			return;
 		}
-		// HashSet.Add returns true when the word is new, despite the variable name.
-		bool hasWordAddToHashSetFailed = wordFound.Add(word.ToUpper());
+		bool isNewWord = wordFound.Add(word.ToUpper());
 		// _hasChanged is reset by Save, so each new word is appended right away.
-		if (hasWordAddToHashSetFailed && !_hasChanged ) {
+		if (isNewWord && !_hasChanged ) {
 			_hasChanged = true;
 			Save(word.ToUpper());
 		}
