@@ -5,10 +5,6 @@ using Model;
 
 public class BackBtnInStart : MonoBehaviour
 {
-	public BackBtnInStart()
-	{
-	}
-
 	private void Start()
 	{
 		// This button is visible only in two-mode, matching the back route taken by Escape on the

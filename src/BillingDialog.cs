@@ -36,10 +36,6 @@ public class BillingDialog : MonoBehaviour
 
 	private Coroutine specialCountingCoroutine;
 
-	public BillingDialog()
-	{
-	}
-
 	private void Awake()
 	{
 		// Other screens reach this dialog through the static field, so it has to be awake in the
@@ -67,12 +63,12 @@ public class BillingDialog : MonoBehaviour
 			TimeSpan timeSpan = DateTime.Now - dateTime;
 			// Once the window has run out, a new one starts only if the next sale date has passed,
 			// or is a day or more away on a non-default sale day; otherwise it returns 0.
-			if (timeSpan.TotalSeconds > (double)saleSeconds)
+			if (timeSpan.TotalSeconds > saleSeconds)
 			{
 				DateTime saleDateTime = Convert.ToDateTime(GameDataManager.getInstance().GetSaleDate());
 				TimeSpan untilSale = saleDateTime - DateTime.Now;
 				UnityEngine.Debug.Log(saleDateTime);
-				if (untilSale.TotalDays >= 1.0 && (object)daySaleType != (object)GameStrady.getInstance().DefaultDaySaleType)
+				if (untilSale.TotalDays >= 1.0 && daySaleType != GameStrady.getInstance().DefaultDaySaleType)
 				{
 					seconds = saleSeconds;
 				}
@@ -105,23 +101,20 @@ public class BillingDialog : MonoBehaviour
 		{
 			GameDataManager.getInstance().SaleItemIndex = 0;
 			int intervalHours = UnityEngine.Random.Range(daySaleType.SaleIntervalLowerLimit, daySaleType.SaleIntervalUpperLimit);
-			string saleDate = DateTime.Now.AddHours((double)(intervalHours + saleOnTime)).ToString();
+			string saleDate = DateTime.Now.AddHours(intervalHours + saleOnTime).ToString();
 			GameDataManager.getInstance().SetSaleDatee(saleDate);
 			UnityEngine.Debug.Log(saleDate);
 			// Written in a fixed format so that Convert.ToDateTime can read it back.
-			string value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-			GameDataManager.getInstance().SetShopShowTime(value);
+			GameDataManager.getInstance().SetShopShowTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 		}
 		return seconds;
 	}
 
 	private void OnEnable()
 	{
-		GameObject[] adIconObjects = this.AdIconObjects;
-		for (int i = 0; i < adIconObjects.Length; i++)
+		foreach (GameObject adIconObject in this.AdIconObjects)
 		{
-			GameObject gameObject = adIconObjects[i];
-			gameObject.SetActive(!GameDataManager.getInstance().RemoveAd);
+			adIconObject.SetActive(!GameDataManager.getInstance().RemoveAd);
 		}
 		int spriteIndex = 0;
 		int leftTime = Special.GetLeftTime();

@@ -24,10 +24,6 @@ public class LevelSelectController : MonoBehaviour
 
 	public Canvas bgCanvas;
 
-	public LevelSelectController()
-	{
-	}
-
 	private void Awake()
 	{
 		ShareClass.scen = "Guan";
@@ -51,12 +47,11 @@ public class LevelSelectController : MonoBehaviour
 			Transform levelItem = UnityEngine.Object.Instantiate<Transform>(this.guan);
 			levelItem.SetParent(this.cont);
 			levelItem.localScale = Vector3.one;
-			Guanlevel component = levelItem.GetComponent<Guanlevel>();
-			component.@set(firstLevel + i, i + 1);
+			levelItem.GetComponent<Guanlevel>().set(firstLevel + i, i + 1);
 		}
 		// Each level row is taken as 230 units tall; when all rows fit inside the viewport the
 		// list stays at its top and no scrolling is done.
-		float maxScroll = (float)(230 * packLevelCount) - this.rects.rect.height;
+		float maxScroll = 230 * packLevelCount - this.rects.rect.height;
 		if (maxScroll < 0f)
 		{
 			return;
@@ -68,7 +63,7 @@ public class LevelSelectController : MonoBehaviour
 		{
 			passedCount = packLevelCount;
 		}
-		float scrollY = (float)(230 * passedCount);
+		float scrollY = 230 * passedCount;
 		// Clamped to the content height minus the viewport, so the last rows still fill the view;
 		// for example 20 rows give 4600, minus a 1600 viewport leaves 3000.
 		if (scrollY > maxScroll)

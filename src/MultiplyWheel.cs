@@ -63,10 +63,6 @@ public class MultiplyWheel : Dialog
 
 		private Action allowSpinCallback;
 
-		public BuyFlow()
-		{
-		}
-
 		public void Setup(Action allowSpinCallback, MultiplyWheelType type)
 		{
 			this.type = type;
@@ -75,9 +71,6 @@ public class MultiplyWheel : Dialog
 
 		public void Buy()
 		{
-			int index1 = 1000;
-			int index2 = 100;
-			string value = string.Empty;
 		}
 
 		private void OnCancelClick()

@@ -25,10 +25,6 @@ public class PackController : MonoBehaviour
 
 	private float anchoredPosition;
 
-	public PackController()
-	{
-	}
-
 	private void Awake()
 	{
 		// The pack is always reset from the latest level here, so a pack chosen earlier is not
@@ -48,7 +44,7 @@ public class PackController : MonoBehaviour
 			// end of the previous pack.
 			bool afterStart = ShareClass.Pack > lastPackIndex;
 			lastPackIndex += packItems[i].PackLevels.Count;
-			pangePanl component = UnityEngine.Object.Instantiate<GameObject>(this.PackItemPrefab, this.cont, false).GetComponent<pangePanl>();
+			pangePanl packPanel = UnityEngine.Object.Instantiate<GameObject>(this.PackItemPrefab, this.cont, false).GetComponent<pangePanl>();
 			if (!found && afterStart)
 			{
 				// The first item whose range reaches ShareClass.Pack holds the current pack and
@@ -58,24 +54,24 @@ public class PackController : MonoBehaviour
 				{
 					found = true;
 					UnityEngine.Debug.Log("位置：" + i);
-					this.SetAnchoredPosition(component, i);
+					this.SetAnchoredPosition(packPanel, i);
 				}
 			}
 			// When no pack range matches, the scroll target falls back to the last item.
 			if (!found && i == packItems.Count - 1)
 			{
-				this.SetAnchoredPosition(component, i);
+				this.SetAnchoredPosition(packPanel, i);
 			}
-			component.Set(packItems[i]);
+			packPanel.Set(packItems[i]);
 		}
 	}
 
-	private void SetAnchoredPosition(pangePanl instantiate, int i)
+	private void SetAnchoredPosition(pangePanl packPanel, int i)
 	{
-		GridLayoutGroup component = instantiate.PackLevelContainer.GetComponent<GridLayoutGroup>();
+		GridLayoutGroup grid = packPanel.PackLevelContainer.GetComponent<GridLayoutGroup>();
 		// Offset equals i spacings, plus i+1 container header offsets, plus ShareClass.Pack grid
 		// rows of cell height plus 20.
-		this.anchoredPosition = (float)i * this.cont.GetComponent<VerticalLayoutGroup>().spacing + (float)(i + 1) * Mathf.Abs(instantiate.PackLevelContainer.GetComponent<RectTransform>().anchoredPosition.y) + (float)ShareClass.Pack * (component.cellSize.y + 20f);
+		this.anchoredPosition = i * this.cont.GetComponent<VerticalLayoutGroup>().spacing + (i + 1) * Mathf.Abs(packPanel.PackLevelContainer.GetComponent<RectTransform>().anchoredPosition.y) + ShareClass.Pack * (grid.cellSize.y + 20f);
 	}
 
 	private void Start()

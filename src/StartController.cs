@@ -42,10 +42,6 @@ public class StartController : MonoBehaviour
 	/// </summary>
 	private static bool firstInSceneInAppRunning = true;
 
-	public StartController()
-	{
-	}
-
 	private void Awake()
 	{
 		// Awake runs again each time the scene is reloaded.
@@ -73,7 +69,7 @@ public class StartController : MonoBehaviour
 		ShareClass.level = -1;
 		// A static event must be unsubscribed in OnDestroy, or reloads would keep handlers for
 		// destroyed instances.
-		LanguageDialog.OnLanguageChangeHandler += new EventHandler(this.HandlerLanguageChanged);
+		LanguageDialog.OnLanguageChangeHandler += this.HandlerLanguageChanged;
 	}
 
 	private void HandlerLanguageChanged(object sender, EventArgs args)
@@ -103,7 +99,7 @@ public class StartController : MonoBehaviour
 		{
 			DialogManager.Instance.ClearAll();
 		}
-		LanguageDialog.OnLanguageChangeHandler -= new EventHandler(this.HandlerLanguageChanged);
+		LanguageDialog.OnLanguageChangeHandler -= this.HandlerLanguageChanged;
 	}
 
 	private void Start()

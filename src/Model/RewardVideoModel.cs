@@ -5,10 +5,6 @@ namespace Model
 {
     public class RewardVideoModel
     {
-        public RewardVideoModel()
-        {
-        }
-
         /// <summary>
         /// True when a rewarded video is cached and free coins are enabled. leftTime is the
         /// cooldown still to wait, 0 when none is recorded. A true result can still come with
