@@ -20,7 +20,7 @@ public class CoinRecorder : MonoBehaviour
 
     public Image jinbiyun;
 
-    private int _sublingIndex;
+    private int _siblingIndex;
     public static int coin
     {
         get
@@ -33,7 +33,7 @@ public class CoinRecorder : MonoBehaviour
     {
         single = this;
         UpdateCoins();
-        _sublingIndex = transform.GetSiblingIndex();
+        _siblingIndex = transform.GetSiblingIndex();
     }
 
     public void UpdateCoins()
@@ -99,7 +99,7 @@ public class CoinRecorder : MonoBehaviour
             z = 10;
         }
 
-        var donum = (float) jinbinum;
+        float donum = jinbinum;
 
         // Drawn on top while coins fly; the last coin restores the sibling index stored in Awake.
         transform.SetAsLastSibling();
@@ -140,6 +140,6 @@ public class CoinRecorder : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         jinbiyun.DOFade(0, 0.05f);
         if (end)
-            transform.SetSiblingIndex(_sublingIndex);
+            transform.SetSiblingIndex(_siblingIndex);
     }
 }

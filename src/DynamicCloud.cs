@@ -28,13 +28,13 @@ public class DynamicCloud : MonoBehaviour {
 
 		// Half the parent plus half the cloud, so the cloud is fully outside before it jumps to
 		// the opposite side.
-		float leftBorder = width/2 + rectTransform.rect.width/2;
-		float rightBorder = -leftBorder;
+		float rightBorder = width/2 + rectTransform.rect.width/2;
+		float leftBorder = -rightBorder;
 
-		if (rectTransform.localPosition.x < rightBorder && cloudSpeedPercent < 0) {
-			rectTransform.localPosition = new Vector3 (leftBorder, rectTransform.localPosition.y, rectTransform.localPosition.z);
-		} else if (rectTransform.localPosition.x > leftBorder && cloudSpeedPercent > 0) {
+		if (rectTransform.localPosition.x < leftBorder && cloudSpeedPercent < 0) {
 			rectTransform.localPosition = new Vector3 (rightBorder, rectTransform.localPosition.y, rectTransform.localPosition.z);
+		} else if (rectTransform.localPosition.x > rightBorder && cloudSpeedPercent > 0) {
+			rectTransform.localPosition = new Vector3 (leftBorder, rectTransform.localPosition.y, rectTransform.localPosition.z);
 		}
 	}
 }

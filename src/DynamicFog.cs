@@ -26,15 +26,15 @@ public class DynamicFog : MonoBehaviour {
 
 		if (status == Status.Fade) {
 			// Seconds since fading began. Opacity falls from 1 to 0 over resetDelay.
-			float alpha = Time.time - fadeStartTime;
-			if (alpha >= resetDelay) {
+			float elapsed = Time.time - fadeStartTime;
+			if (elapsed >= resetDelay) {
 				image.color = new Color(1, 1, 1, 1);
 				// After the fade, opacity is restored and the direction reversed, so the fog
 				// drifts back in.
 				speed = -1 * speed;
 				status = Status.Default;
 			} else {
-				image.color = new Color(1, 1, 1, 1 - alpha / resetDelay);
+				image.color = new Color(1, 1, 1, 1 - elapsed / resetDelay);
 			}
 		}
 

@@ -45,7 +45,7 @@ public class Freepanl : MonoBehaviour
         {
             panelResource = Resources.Load("wordScape/Prefabs/" + (typeof(Freepanl).Name)) as GameObject;
         }
-        GameObject panel = GameObject.Instantiate(panelResource, ShareClass.dialogBackground.transform,false) as GameObject;
+        GameObject panel = GameObject.Instantiate(panelResource, ShareClass.dialogBackground.transform,false);
         Freepanl item = panel.GetComponent<Freepanl>();
         ADManager.Instance.freePanl = item;
         item.jiliobj.gameObject.SetActive(true);

@@ -59,8 +59,7 @@ public class ModeSeleceController : MonoBehaviour
 	{
 		LevelManager levelManager = valnoVex.SingletonMono<LevelManager>.Instance;
 		ADManager adManager = valnoVex.SingletonMono<ADManager>.Instance;
-		bool flag = !valnoVex.Singleton<Model.GameDataManager>.getInstance().IsShowTwoMode();
-		if (flag)
+		if (!valnoVex.Singleton<Model.GameDataManager>.getInstance().IsShowTwoMode())
 		{
 			ShowWordCross();
 		}
@@ -68,8 +67,7 @@ public class ModeSeleceController : MonoBehaviour
 
 	private void Update()
 	{
-		bool keyDown = Input.GetKeyDown(KeyCode.Escape);
-		if (keyDown)
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			Quit.quitbtn();
 		}

@@ -63,7 +63,7 @@ public class Pagelevel : MonoBehaviour
         guige.text = string.Empty;
         // Image names count from 1 while pack indexes count from 0, e.g. index 0 loads gqtp1.
         imtitle.sprite = Resources.Load<Sprite>("wordScape/Slect/gqtp" + (_packLevel.index + 1));
-        bool flag = false;
+        bool unlocked = false;
         if (_packLevel.index == ShareClass.Pack)
         {
             kuang.sprite = k;
@@ -72,7 +72,7 @@ public class Pagelevel : MonoBehaviour
             finishim.gameObject.SetActive(false);
             Tf.gameObject.SetActive(true);
             int latestLevel = Singleton<GameDataManager>.getInstance().GetLatestLevel();
-            flag = true;
+            unlocked = true;
             // Progress is latest level minus the pack's startOrder over levelCount, e.g. latest
             // 25, start 20, count 10 shows 5/10.
             Tf.text = string.Format("<color={0}>{1}</color><color=#{2}>/{3}</color>", latestLevelProgressTextColor, latestLevel - _packLevel.startOrder, ColorUtility.ToHtmlStringRGB(latestLevelTextColor), _packLevel.levelCount);
@@ -84,13 +84,13 @@ public class Pagelevel : MonoBehaviour
         if (_packLevel.index < ShareClass.Pack)
         {
             finishim.sprite = gou;
-            flag = true;
+            unlocked = true;
         }
-        if (flag)
+        if (unlocked)
         {
-            CanvasGroup component = transform.GetComponent<CanvasGroup>();
-            component.alpha = 1f;
-            component.interactable = true;
+            CanvasGroup canvasGroup = transform.GetComponent<CanvasGroup>();
+            canvasGroup.alpha = 1f;
+            canvasGroup.interactable = true;
         }
     }
 }

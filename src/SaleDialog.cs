@@ -251,18 +251,18 @@ public class Special : MonoBehaviour
 
     public static int GetLeftTime()
     {
-        string steString = GameDataManager.getInstance().GetLastSalesOnTime();
-        if (string.IsNullOrEmpty(steString))
+        string lastSaleTime = GameDataManager.getInstance().GetLastSalesOnTime();
+        if (string.IsNullOrEmpty(lastSaleTime))
         {
-            steString = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            GameDataManager.getInstance().SetLastSalesOnTime(steString);
+            lastSaleTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            GameDataManager.getInstance().SetLastSalesOnTime(lastSaleTime);
         }
         int left = BillingDialog.timeSecond();
 
         {
             if (left == 0)
             {
-                var last = Convert.ToDateTime(steString);
+                var last = Convert.ToDateTime(lastSaleTime);
                 TimeSpan span = DateTime.Now - last;
                 if (span.TotalSeconds < 900)
                 {
@@ -277,18 +277,18 @@ public class Special : MonoBehaviour
 
                     {
 
-                        string stt = GameDataManager.getInstance().GetSaleDate();
+                        string saleDateText = GameDataManager.getInstance().GetSaleDate();
 
-                        var solmerexSaleDate = Convert.ToDateTime(stt).Date;
+                        var saleDate = Convert.ToDateTime(saleDateText).Date;
 
                         if (GameDataManager.getInstance().GetCoins() < 120)
                         if (lastAdd4.Date != DateTime.Now.Date
-                            && now.Date != solmerexSaleDate
+                            && now.Date != saleDate
                         )
                         {
                             left = 900;
-                            steString = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                            GameDataManager.getInstance().SetLastSalesOnTime(steString);
+                            lastSaleTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                            GameDataManager.getInstance().SetLastSalesOnTime(lastSaleTime);
                             GameDataManager.getInstance().SaleItemIndex = 0;                      
                         }
                         else

@@ -15,7 +15,7 @@ public class TreeGrowProgress : MonoBehaviour
 {
 	private void Awake()
 	{
-		this.grop = base.transform.GetComponent<CanvasGroup>();
+		this.group = base.transform.GetComponent<CanvasGroup>();
 		TreeGrowProgress.INSTANCE = this;
 	}
 
@@ -39,7 +39,7 @@ public class TreeGrowProgress : MonoBehaviour
 		this._currentStageTotal = TreeGrowth.lznum;
 		this._currentStageProgress = TreeGrowth.lnum;
 		this.sujdText.text = string.Format("{0}/{1}", this._currentStageProgress, this._currentStageTotal);
-		this.sujdimg.fillAmount = (float)this._currentStageProgress / (float)this._currentStageTotal;
+		this.sujdimg.fillAmount = (float)this._currentStageProgress / this._currentStageTotal;
 	}
 
 	public void jindubtn()
@@ -48,10 +48,10 @@ public class TreeGrowProgress : MonoBehaviour
 		sequence.Append(this.su.DOScaleY(1.05f, 0.1f).SetEase(Ease.Linear));
 		sequence.Append(this.su.DOScaleY(0.95f, 0.1f).SetEase(Ease.Linear));
 		sequence.Append(this.su.DOScaleY(1f, 0.1f).SetEase(Ease.Linear));
-		// A running jinduator reads t every second, so each tap extends the visible time to two
+		// A running jinduator reads secondsLeft every second, so each tap extends the visible time to two
 		// more seconds.
-		this.t = 2;
-		// Starts a hide countdown only when the bar is hidden; otherwise the reset t reuses the
+		this.secondsLeft = 2;
+		// Starts a hide countdown only when the bar is hidden; otherwise the reset secondsLeft reuses the
 		// running one.
 		if (base.transform.localScale == Vector3.zero)
 		{
@@ -67,20 +67,20 @@ public class TreeGrowProgress : MonoBehaviour
 
 	private IEnumerator jinduator()
 	{
-		while (this.t > 0)
+		while (this.secondsLeft > 0)
 		{
 			yield return new WaitForSeconds(1f);
-			this.t--;
+			this.secondsLeft--;
 		}
-		Tween T = DOTween.To(() => this.grop.alpha, delegate(float x)
+		Tween T = DOTween.To(() => this.group.alpha, delegate(float x)
 		{
-			this.grop.alpha = x;
+			this.group.alpha = x;
 		}, 0f, 0.5f);
 		// Restores alpha after the fade so the next show is visible; the bar is scaled to zero
 		// right after.
 		T.OnComplete(delegate()
 		{
-			this.grop.alpha = 1f;
+			this.group.alpha = 1f;
 		});
 		yield return new WaitForSeconds(0.5f);
 		this.SetShowState(false);
@@ -92,7 +92,7 @@ public class TreeGrowProgress : MonoBehaviour
 		this._adding = true;
 		this.UpdateGrowth();
 		this.SetShowState(true);
-		this.grop.alpha = 1f;
+		this.group.alpha = 1f;
 		base.StartCoroutine(this.addactor(n));
 	}
 
@@ -113,23 +113,23 @@ public class TreeGrowProgress : MonoBehaviour
 	{
 		// If the bar is already full, the stage has already advanced, so the next total is lznum,
 		// not nextlznum.
-		int t = TreeGrowth.nextlznum;
+		int nextTotal = TreeGrowth.nextlznum;
 		if (this._currentStageProgress == this._currentStageTotal)
 		{
-			t = TreeGrowth.lznum;
+			nextTotal = TreeGrowth.lznum;
 		}
 		yield return new WaitForSeconds(0.6f);
-		// Counts up one step every 0.1 s. For example, 4/5 plus 3 shows 5/5, then 1/t, then 2/t.
+		// Counts up one step every 0.1 s. For example, 4/5 plus 3 shows 5/5, then 1/nextTotal, then 2/nextTotal.
 		while (n > 0)
 		{
 			this._currentStageProgress++;
 			n--;
 			if (this._currentStageProgress > this._currentStageTotal)
 			{
-				this._currentStageTotal = t;
+				this._currentStageTotal = nextTotal;
 				this._currentStageProgress = 1;
 			}
-			this.sujdimg.fillAmount = (float)this._currentStageProgress / (float)this._currentStageTotal;
+			this.sujdimg.fillAmount = (float)this._currentStageProgress / this._currentStageTotal;
 			this.sujdText.text = string.Format("{0}/{1}", this._currentStageProgress, this._currentStageTotal);
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -143,9 +143,9 @@ public class TreeGrowProgress : MonoBehaviour
 
 	public Text sujdText;
 
-	private int t = 5;
+	private int secondsLeft = 5;
 
-	private CanvasGroup grop;
+	private CanvasGroup group;
 
 	private int _currentStageTotal;
 

@@ -89,8 +89,7 @@ public class TreeGrowth : MonoBehaviour
 		{
 			num = 1;
 		}
-		Sprite result = this.TreeSprites[num - 1];
-		return result;
+		return this.TreeSprites[num - 1];
 	}
 
 	/// <summary>

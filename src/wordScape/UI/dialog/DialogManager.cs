@@ -81,7 +81,7 @@ namespace wordScape.UI.dialog
 			}
 			var parentTransform = GameObject.Find ("Canvas").transform;
 			// The prefab path must match the type name exactly.
-			var dialogGameObject = GameObject.Instantiate (prefab as GameObject, parentTransform, false);
+			var dialogGameObject = GameObject.Instantiate (prefab, parentTransform, false);
 			var component = dialogGameObject.GetComponent<T> ();
 			component.gameObject.SetActive (false);
 			var rectTransform = component.GetComponent<RectTransform> ();
