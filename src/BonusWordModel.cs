@@ -66,9 +66,9 @@ public class BonusWordModel : Singleton<BonusWordModel>
             return;
         }
         // Words are stored upper-case; a word already pending leaves _hasChanged untouched.
-        var v = bonusWordToAddSet.Add(bonusWord.ToUpper());
-        Debug.Log("AddBonusWord" + v);
-        if (v && !_hasChanged)
+        var added = bonusWordToAddSet.Add(bonusWord.ToUpper());
+        Debug.Log("AddBonusWord" + added);
+        if (added && !_hasChanged)
         {
             _hasChanged = true;
         }

@@ -14,13 +14,13 @@ public class RemoveAdModel : SingletonMono<RemoveAdModel>
 	/// than once.
 	/// </summary>
 	public void Init(){
-		ADManager.Instance.OnFullScreenAdShowedHandler += HandlerLanguageChanged;
+		ADManager.Instance.OnFullScreenAdShowedHandler += HandleFullScreenAdShowed;
 	}
 
 	/// <summary>
-	/// Runs after each full-screen ad, despite the handler name.
+	/// Runs after each full-screen ad.
 	/// </summary>
-	private void HandlerLanguageChanged(object sender, System.EventArgs args){
+	private void HandleFullScreenAdShowed(object sender, System.EventArgs args){
 		CheckRemoveAdShouldShow();
 	}
 
