@@ -28,42 +28,11 @@ namespace renrera.Ads
 
 		private FacebookAndroidInterstitialAd.AdStatus status;
 
-		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private EventHandler<EventArgs> adClosedHandler;
-
 		private static AudienceNetwork.FBInterstitialAdBridgeCallback loadedCallback;
 
 		private static AudienceNetwork.FBInterstitialAdBridgeErrorCallback failedCallback;
 
-		/// <summary>
-		/// Lock-free add/remove: retries the CompareExchange until no other thread swapped the
-		/// handler between reading and writing it.
-		/// </summary>
-		public event EventHandler<EventArgs> OnAdClosed
-		{
-			add
-			{
-				EventHandler<EventArgs> eventHandler = this.adClosedHandler;
-				EventHandler<EventArgs> eventHandler2;
-				do
-				{
-					eventHandler2 = eventHandler;
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.adClosedHandler, (EventHandler<EventArgs>)Delegate.Combine(eventHandler2, value), eventHandler);
-				}
-				while ((object)eventHandler != eventHandler2);
-			}
-			remove
-			{
-				EventHandler<EventArgs> eventHandler = this.adClosedHandler;
-				EventHandler<EventArgs> eventHandler2;
-				do
-				{
-					eventHandler2 = eventHandler;
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.adClosedHandler, (EventHandler<EventArgs>)Delegate.Remove(eventHandler2, value), eventHandler);
-				}
-				while ((object)eventHandler != eventHandler2);
-			}
-		}
+		public event EventHandler<EventArgs> OnAdClosed;
 
 		/// <summary>
 		/// First access builds a persistent GameObject, creates the ad and starts loading, all
@@ -73,12 +42,9 @@ namespace renrera.Ads
 		{
 			get
 			{
-				object obj = FacebookAndroidInterstitialAd._lock;
-				System.Threading.Monitor.Enter(obj);
-				try
+				lock (FacebookAndroidInterstitialAd._lock)
 				{
-					bool flag = FacebookAndroidInterstitialAd.instance != null;
-					if (!flag)
+					if (FacebookAndroidInterstitialAd.instance == null)
 					{
 						GameObject gameObject = new GameObject();
 						UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -90,10 +56,6 @@ namespace renrera.Ads
 					}
 					return FacebookAndroidInterstitialAd.instance;
 				}
-				finally
-				{
-					System.Threading.Monitor.Exit(obj);
-				}
 			}
 		}
 
@@ -103,8 +65,7 @@ namespace renrera.Ads
 		/// </summary>
 		private void CreateInterstitialAd()
 		{
-			bool flag = this.interstitialAd != null;
-			if (flag)
+			if (this.interstitialAd != null)
 			{
 				this.interstitialAd.InterstitialAdDidLoad = null;
 				this.interstitialAd.InterstitialAdDidFailWithError = null;
@@ -114,21 +75,17 @@ namespace renrera.Ads
 			this.status = FacebookAndroidInterstitialAd.AdStatus.Sleep;
 			this.interstitialAd = new AudienceNetwork.InterstitialAd(FacebookAndroidInterstitialAd.InterstitialAdId);
 			this.interstitialAd.Register(base.gameObject);
-			AudienceNetwork.InterstitialAd loadTarget = this.interstitialAd;
 			// The load and error callbacks are cached statically and write through the static
 			// instance, not this object.
-			bool flag2 = FacebookAndroidInterstitialAd.loadedCallback == null;
-			if (flag2)
+			if (FacebookAndroidInterstitialAd.loadedCallback == null)
 			{
 				FacebookAndroidInterstitialAd.loadedCallback = delegate
 				{
 					FacebookAndroidInterstitialAd.instance.status = FacebookAndroidInterstitialAd.AdStatus.Loaded;
 				};
 			}
-			loadTarget.InterstitialAdDidLoad = FacebookAndroidInterstitialAd.loadedCallback;
-			AudienceNetwork.InterstitialAd errorTarget = this.interstitialAd;
-			bool flag3 = FacebookAndroidInterstitialAd.failedCallback == null;
-			if (flag3)
+			this.interstitialAd.InterstitialAdDidLoad = FacebookAndroidInterstitialAd.loadedCallback;
+			if (FacebookAndroidInterstitialAd.failedCallback == null)
 			{
 				// On failure a retry is scheduled 30 seconds later; Sleep must be set first or
 				// LoadInterstitial would skip it.
@@ -138,17 +95,16 @@ namespace renrera.Ads
 					FacebookAndroidInterstitialAd.instance.Invoke("LoadInterstitial", 30f);
 				};
 			}
-			errorTarget.InterstitialAdDidFailWithError = FacebookAndroidInterstitialAd.failedCallback;
+			this.interstitialAd.InterstitialAdDidFailWithError = FacebookAndroidInterstitialAd.failedCallback;
 			// After closing, a fresh ad is created and loaded before listeners are told, so a
 			// listener that calls Show sees Loading rather than a disposed ad.
 			this.interstitialAd.InterstitialAdDidClose = delegate
 			{
 				this.CreateInterstitialAd();
 				this.LoadInterstitial();
-				bool flag4 = FacebookAndroidInterstitialAd.instance.adClosedHandler != null;
-				if (flag4)
+				if (FacebookAndroidInterstitialAd.instance.OnAdClosed != null)
 				{
-					this.adClosedHandler(FacebookAndroidInterstitialAd.instance, null);
+					this.OnAdClosed(FacebookAndroidInterstitialAd.instance, null);
 				}
 			};
 		}
@@ -159,8 +115,7 @@ namespace renrera.Ads
 		/// </summary>
 		private void LoadInterstitial()
 		{
-			bool flag = this.status != FacebookAndroidInterstitialAd.AdStatus.Sleep;
-			if (!flag)
+			if (this.status == FacebookAndroidInterstitialAd.AdStatus.Sleep)
 			{
 				this.status = FacebookAndroidInterstitialAd.AdStatus.Loading;
 				this.interstitialAd.LoadAd();
@@ -175,8 +130,7 @@ namespace renrera.Ads
 		public void Destroy()
 		{
 			this.status = FacebookAndroidInterstitialAd.AdStatus.Destroyed;
-			bool flag = this.interstitialAd != null;
-			if (flag)
+			if (this.interstitialAd != null)
 			{
 				this.interstitialAd.Dispose();
 			}
@@ -188,9 +142,8 @@ namespace renrera.Ads
 		/// </summary>
 		public bool Show()
 		{
-			bool flag = this.status != FacebookAndroidInterstitialAd.AdStatus.Loaded;
 			bool result;
-			if (flag)
+			if (this.status != FacebookAndroidInterstitialAd.AdStatus.Loaded)
 			{
 				result = false;
 			}
@@ -210,8 +163,7 @@ namespace renrera.Ads
 		/// </summary>
 		private void OnApplicationFocus(bool hasFocus)
 		{
-			bool flag = hasFocus && this.status != FacebookAndroidInterstitialAd.AdStatus.Destroyed && this.status == FacebookAndroidInterstitialAd.AdStatus.Showing;
-			if (flag)
+			if (hasFocus && this.status != FacebookAndroidInterstitialAd.AdStatus.Destroyed && this.status == FacebookAndroidInterstitialAd.AdStatus.Showing)
 			{
 				this.status = FacebookAndroidInterstitialAd.AdStatus.Sleep;
 				this.CreateInterstitialAd();
