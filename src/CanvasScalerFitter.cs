@@ -9,10 +9,9 @@ public class CanvasScalerFitter : MonoBehaviour
 {
   void Awake()
   {
-    var height = Screen.height;
-    var ww = Screen.width * 1f / Screen.height;
+    var aspect = Screen.width * 1f / Screen.height;
     // Screens with width/height at most 0.5 (such as 1080x2400) match mostly by width at 0.25; all
     // others match fully by height.
-    GetComponent<CanvasScaler>().matchWidthOrHeight = ww <= 0.5f ? 0.25f : 1;
+    GetComponent<CanvasScaler>().matchWidthOrHeight = aspect <= 0.5f ? 0.25f : 1;
   }
 }

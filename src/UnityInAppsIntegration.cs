@@ -45,11 +45,11 @@ public class UnityInAppsIntegration : MonoBehaviour, IStoreListener
     {
         WordSacpeProduct[] WordScapeProductArray = WordSacpeProduct.ALL_GOOGLE_PRODUCT;
 
-        foreach (WordSacpeProduct solmerex in WordScapeProductArray)
+        foreach (WordSacpeProduct product in WordScapeProductArray)
         {
-            wordScapeProductDictionary.Add(solmerex.id, solmerex.coin);
-            WordScapeProductType pdtp = (WordScapeProductType)solmerex.type;
-            wordScapeProductTypeDictionary.Add(pdtp, solmerex.id);
+            wordScapeProductDictionary.Add(product.id, product.coin);
+            WordScapeProductType pdtp = (WordScapeProductType)product.type;
+            wordScapeProductTypeDictionary.Add(pdtp, product.id);
 
             if (pdtp == WordScapeProductType.SaleOn1
                 || pdtp == WordScapeProductType.SaleOn2
@@ -57,7 +57,7 @@ public class UnityInAppsIntegration : MonoBehaviour, IStoreListener
                 || pdtp == WordScapeProductType.SaleOn4
                 )
             {
-                wordScapeSaleOnProductDictionary.Add(solmerex.id, (WordScapeProductType)solmerex.type);
+                wordScapeSaleOnProductDictionary.Add(product.id, (WordScapeProductType)product.type);
             }
         }
 
