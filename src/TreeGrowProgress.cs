@@ -48,11 +48,11 @@ public class TreeGrowProgress : MonoBehaviour
 		sequence.Append(this.su.DOScaleY(1.05f, 0.1f).SetEase(Ease.Linear));
 		sequence.Append(this.su.DOScaleY(0.95f, 0.1f).SetEase(Ease.Linear));
 		sequence.Append(this.su.DOScaleY(1f, 0.1f).SetEase(Ease.Linear));
-		// A running jinduator reads secondsLeft every second, so each tap extends the visible time to two
-		// more seconds.
+		// A running jinduator reads secondsLeft every second, so each tap extends the visible time
+		// to two more seconds.
 		this.secondsLeft = 2;
-		// Starts a hide countdown only when the bar is hidden; otherwise the reset secondsLeft reuses the
-		// running one.
+		// Starts a hide countdown only when the bar is hidden; otherwise the reset secondsLeft
+		// reuses the running one.
 		if (base.transform.localScale == Vector3.zero)
 		{
 			this.SetShowState(true);
@@ -119,7 +119,8 @@ public class TreeGrowProgress : MonoBehaviour
 			nextTotal = TreeGrowth.lznum;
 		}
 		yield return new WaitForSeconds(0.6f);
-		// Counts up one step every 0.1 s. For example, 4/5 plus 3 shows 5/5, then 1/nextTotal, then 2/nextTotal.
+		// Counts up one step every 0.1 s. For example, 4/5 plus 3 shows 5/5, then 1/nextTotal, then
+		// 2/nextTotal.
 		while (n > 0)
 		{
 			this._currentStageProgress++;
